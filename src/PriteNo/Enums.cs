@@ -85,6 +85,14 @@ namespace PriteNo
     public enum ProgramState : int
     {
         WAITING = 0,
+        /// <summary>
+        /// Other names of the idle state, as parts of the code spell it.
+        /// </summary>
+        NONE = WAITING,
+        NOT_APPLICABLE = WAITING,
+        READY = WAITING,
+        IDLE = WAITING,
+        pgmInit = WAITING,
         INITIALIZE = 1000,
         INIT_VALID_TARGET = 1010,
         INIT_REPORT = 1020,

@@ -4,7 +4,6 @@ using System.Resources;
 using System.Windows.Forms;
 using System.Net.Sockets;
 using System.Management;
-using VELROTRO_M24_Utilities;
 
 namespace PriteNo
 {

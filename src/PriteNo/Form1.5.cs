@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 using static PriteNo.Globals;
 using Microsoft.VisualBasic.FileIO;
-using static PriteNo.Output;
+using Output;
 using System.Reflection;
 
 namespace PriteNo

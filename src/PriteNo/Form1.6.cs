@@ -10,7 +10,7 @@ using System.IO.Ports;
 using System.Management;
 using System.Windows.Forms;
 
-using static Output;
+using Output;
 
 #endregion USINGS
 

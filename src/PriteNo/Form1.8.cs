@@ -4,8 +4,6 @@ using System.Linq;
 using System.Diagnostics;
 using System.Reflection;
 using System.Windows.Forms;
-using PriteNo.DATA;
-using PriteNo.CONTROL;
 
 
 namespace PriteNo

@@ -8,12 +8,7 @@ using System.Reflection;
 using System.Net.Http;
 
 using Microsoft.VisualBasic;
-using Util;
-
-using Message = PriteNo.clsDef.Message;
-using Response = PriteNo.clsDef.Response;
-using Output = Util.clsOut;
-using UPDATER;
+using clsOut = Output;
 
 namespace PriteNo
 {
@@ -407,15 +402,5 @@ namespace PriteNo
             }
         }
 
-
-        /// <summary>Clean up any resources being used.</summary>
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -124,6 +125,7 @@ namespace PriteNo
             label_Port.Name = "label_Port";
             label_Port.Size = new Size(163, 23);
             label_Port.TabIndex = 2;
+            label_Port.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
             label_Port.Text = "Selected COM Port:";
             // 
             // labelPort
@@ -135,6 +137,7 @@ namespace PriteNo
             labelPort.Padding = new Padding(3);
             labelPort.Size = new Size(300, 21);
             labelPort.TabIndex = 3;
+            labelPort.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
             // 
             // label_Device
             // 
@@ -146,6 +149,7 @@ namespace PriteNo
             label_Device.Name = "label_Device";
             label_Device.Size = new Size(163, 23);
             label_Device.TabIndex = 4;
+            label_Device.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
             label_Device.Text = "Detected Device:";
             // 
             // labelDevice
@@ -157,6 +161,7 @@ namespace PriteNo
             labelDevice.Padding = new Padding(3);
             labelDevice.Size = new Size(300, 21);
             labelDevice.TabIndex = 5;
+            labelDevice.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
             // 
             // labelVersionNew
             // 
@@ -167,6 +172,7 @@ namespace PriteNo
             labelVersionNew.Padding = new Padding(3);
             labelVersionNew.Size = new Size(300, 21);
             labelVersionNew.TabIndex = 9;
+            labelVersionNew.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
             // 
             // label_VersionNew
             // 
@@ -178,6 +184,7 @@ namespace PriteNo
             label_VersionNew.Name = "label_VersionNew";
             label_VersionNew.Size = new Size(163, 23);
             label_VersionNew.TabIndex = 8;
+            label_VersionNew.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
             label_VersionNew.Text = "Selected New Version:";
             // 
             // labelVersionCurrent
@@ -189,6 +196,7 @@ namespace PriteNo
             labelVersionCurrent.Padding = new Padding(3);
             labelVersionCurrent.Size = new Size(300, 21);
             labelVersionCurrent.TabIndex = 7;
+            labelVersionCurrent.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
             // 
             // label_VersionCurrent
             // 
@@ -200,6 +208,7 @@ namespace PriteNo
             label_VersionCurrent.Name = "label_VersionCurrent";
             label_VersionCurrent.Size = new Size(163, 23);
             label_VersionCurrent.TabIndex = 6;
+            label_VersionCurrent.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
             label_VersionCurrent.Text = "Device Version:";
             // 
             // listOutput
@@ -227,6 +236,7 @@ namespace PriteNo
             ButtonCOMPorts.Location = new Point(5, 195);
             ButtonCOMPorts.Margin = new Padding(0);
             ButtonCOMPorts.Name = "ButtonCOMPorts";
+            ButtonCOMPorts.Tag = "expert";
             ButtonCOMPorts.Size = new Size(23, 23);
             ButtonCOMPorts.TabIndex = 22;
             ButtonCOMPorts.Text = "V";
@@ -242,16 +252,17 @@ namespace PriteNo
             ButtonViewLogFle.TabIndex = 23;
             ButtonViewLogFle.Text = "Open Log File";
             ButtonViewLogFle.UseVisualStyleBackColor = true;
-            ButtonViewLogFle.Click += ButtonOpenLog_Click;
+            ButtonViewLogFle.Click += new System.EventHandler(ButtonViewLogFle_Click);
             // 
             // textInput
             // 
             textInput.Location = new Point(294, 694);
             textInput.Name = "textInput";
+            textInput.Tag = "expert";
             textInput.Size = new Size(214, 23);
             textInput.TabIndex = 25;
             textInput.Visible = false;
-            textInput.KeyDown += textInput_KeyDown;
+            textInput.KeyPress += new KeyPressEventHandler(TextInput_KeyPress);
             // 
             // ButtonSaveSettings
             // 
@@ -312,7 +323,7 @@ namespace PriteNo
             ButtonLoadCommands.Name = "ButtonLoadCommands";
             ButtonLoadCommands.Size = new Size(206, 22);
             ButtonLoadCommands.TabIndex = 32;
-            ButtonLoadCommands.Tag = "";
+            ButtonLoadCommands.Tag = "expert";
             ButtonLoadCommands.Text = "LOAD Commands\nEXPERTS ONLY!\n";
             ButtonLoadCommands.UseVisualStyleBackColor = false;
             ButtonLoadCommands.Visible = false;
@@ -351,7 +362,7 @@ namespace PriteNo
             ButtonSendDampingConfiguration.Name = "ButtonSendDampingConfiguration";
             ButtonSendDampingConfiguration.Size = new Size(206, 22);
             ButtonSendDampingConfiguration.TabIndex = 38;
-            ButtonSendDampingConfiguration.Tag = "";
+            ButtonSendDampingConfiguration.Tag = "expert";
             ButtonSendDampingConfiguration.Text = "Send Damping Configuration";
             ButtonSendDampingConfiguration.TextAlign = ContentAlignment.TopCenter;
             ButtonSendDampingConfiguration.UseVisualStyleBackColor = false;
@@ -367,7 +378,7 @@ namespace PriteNo
             buttonExpert.TabIndex = 39;
             buttonExpert.Text = "InExpertModeButton?";
             buttonExpert.UseVisualStyleBackColor = false;
-            buttonExpert.Click += buttonExpert_Click;
+            buttonExpert.Click += new System.EventHandler(ButtonExpert_Click);
             // 
             // ButtonUpdateTransmitter
             // 
@@ -378,7 +389,7 @@ namespace PriteNo
             ButtonUpdateTransmitter.TabIndex = 40;
             ButtonUpdateTransmitter.Text = "Begin Update\nTransmitter Firmware";
             ButtonUpdateTransmitter.UseVisualStyleBackColor = false;
-            ButtonUpdateTransmitter.Click += ButtonStart_Click;
+            ButtonUpdateTransmitter.Click += new System.EventHandler(ButtonUpdateTransmitter_Click);
             // 
             // labelResult
             // 
@@ -626,11 +637,11 @@ namespace PriteNo
             buttonTestComms.Name = "buttonTestComms";
             buttonTestComms.Size = new Size(172, 22);
             buttonTestComms.TabIndex = 76;
-            buttonTestComms.Tag = "";
+            buttonTestComms.Tag = "expert";
             buttonTestComms.Text = "Send One Output Command";
             buttonTestComms.UseVisualStyleBackColor = false;
             buttonTestComms.Visible = false;
-            buttonTestComms.Click += buttonTestComms_Click;
+            buttonTestComms.Click += new System.EventHandler(ButtonTestComms_Click);
             // 
             // buttonCancelBurn
             // 
@@ -643,7 +654,7 @@ namespace PriteNo
             buttonCancelBurn.Text = "Cancel Burn";
             buttonCancelBurn.UseVisualStyleBackColor = false;
             buttonCancelBurn.Visible = false;
-            buttonCancelBurn.Click += buttonCancelBurn_Click;
+            buttonCancelBurn.Click += new System.EventHandler(ButtonCancelBurn_Click);
             // 
             // buttonPauseUpdate
             // 
@@ -656,7 +667,7 @@ namespace PriteNo
             buttonPauseUpdate.Text = "Pause Next Instruction";
             buttonPauseUpdate.UseVisualStyleBackColor = false;
             buttonPauseUpdate.Visible = false;
-            buttonPauseUpdate.Click += buttonPauseUpdate_Click;
+            buttonPauseUpdate.Click += new System.EventHandler(ButtonPauseUpdate_Click);
             // 
             // labelDuration
             // 
@@ -667,6 +678,7 @@ namespace PriteNo
             labelDuration.Padding = new Padding(3);
             labelDuration.Size = new Size(90, 21);
             labelDuration.TabIndex = 79;
+            labelDuration.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
             labelDuration.Visible = false;
             // 
             // label_Duration
@@ -678,6 +690,7 @@ namespace PriteNo
             label_Duration.Name = "label_Duration";
             label_Duration.Size = new Size(21, 23);
             label_Duration.TabIndex = 80;
+            label_Duration.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
             label_Duration.Text = "HH:MM:SSasaaa";
             label_Duration.Visible = false;
             // 
@@ -685,7 +698,7 @@ namespace PriteNo
             // 
             timer2.Enabled = true;
             timer2.Interval = 1017;
-            timer2.Tick += timer2_Tick;
+            timer2.Tick += new System.EventHandler(Timer2_Tick);
             // 
             // label_Cycles
             // 
@@ -696,6 +709,7 @@ namespace PriteNo
             label_Cycles.Name = "label_Cycles";
             label_Cycles.Size = new Size(37, 23);
             label_Cycles.TabIndex = 81;
+            label_Cycles.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
             label_Cycles.Text = "Cycles";
             label_Cycles.Visible = false;
             // 
@@ -708,6 +722,7 @@ namespace PriteNo
             labelCycles.Padding = new Padding(3);
             labelCycles.Size = new Size(40, 21);
             labelCycles.TabIndex = 83;
+            labelCycles.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
             labelCycles.Visible = false;
             // 
             // labelControlClick
@@ -719,6 +734,7 @@ namespace PriteNo
             labelControlClick.Padding = new Padding(3);
             labelControlClick.Size = new Size(300, 21);
             labelControlClick.TabIndex = 85;
+            labelControlClick.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
             labelControlClick.Visible = false;
             // 
             // buttonBurnFirmware
@@ -732,7 +748,7 @@ namespace PriteNo
             buttonBurnFirmware.Text = "Burn Firmware";
             buttonBurnFirmware.UseVisualStyleBackColor = false;
             buttonBurnFirmware.Visible = false;
-            buttonBurnFirmware.Click += buttonBurnFirmware_Click;
+            buttonBurnFirmware.Click += new System.EventHandler(ButtonBurnFirmware_Click);
             // 
             // buttonCompareSettings
             // 
@@ -745,7 +761,7 @@ namespace PriteNo
             buttonCompareSettings.Text = "Compare Settings";
             buttonCompareSettings.UseVisualStyleBackColor = false;
             buttonCompareSettings.Visible = false;
-            buttonCompareSettings.Click += buttonCompareSettings_Click;
+            buttonCompareSettings.Click += new System.EventHandler(ButtonCompareSettings_Click);
             // 
             // buttonLoadVersionsFile
             // 
@@ -758,7 +774,7 @@ namespace PriteNo
             buttonLoadVersionsFile.Text = "Load Versions File";
             buttonLoadVersionsFile.UseVisualStyleBackColor = false;
             buttonLoadVersionsFile.Visible = false;
-            buttonLoadVersionsFile.Click += buttonLoadVersionsFile_Click;
+            buttonLoadVersionsFile.Click += new System.EventHandler(ButtonLoadVersionsFile_Click);
             // 
             // buttonOpenVersionsFile
             // 
@@ -771,7 +787,7 @@ namespace PriteNo
             buttonOpenVersionsFile.Text = "Open Versions File";
             buttonOpenVersionsFile.UseVisualStyleBackColor = false;
             buttonOpenVersionsFile.Visible = false;
-            buttonOpenVersionsFile.Click += buttonOpenVersionsFile_click;
+            buttonOpenVersionsFile.Click += new System.EventHandler(ButtonOpenVersionsFile_Click);
             // 
             // buttonUpdateSensor
             // 
@@ -783,7 +799,7 @@ namespace PriteNo
             buttonUpdateSensor.Tag = "";
             buttonUpdateSensor.Text = "Update Sensor Firmware";
             buttonUpdateSensor.UseVisualStyleBackColor = false;
-            buttonUpdateSensor.Click += buttonUpdateSensor_Click;
+            buttonUpdateSensor.Click += new System.EventHandler(ButtonUpdateSensor_Click);
             // 
             // buttonVerifySettingsInFile
             // 
@@ -796,7 +812,7 @@ namespace PriteNo
             buttonVerifySettingsInFile.Text = "Verify Settings In File";
             buttonVerifySettingsInFile.UseVisualStyleBackColor = false;
             buttonVerifySettingsInFile.Visible = false;
-            buttonVerifySettingsInFile.Click += buttonVerifyUpgradeFile_Click;
+            buttonVerifySettingsInFile.Click += new System.EventHandler(ButtonVerifySettingsInFile_Click);
             // 
             // labelSensorVersion
             // 
@@ -807,6 +823,7 @@ namespace PriteNo
             labelSensorVersion.Padding = new Padding(3);
             labelSensorVersion.Size = new Size(300, 21);
             labelSensorVersion.TabIndex = 99;
+            labelSensorVersion.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
             labelSensorVersion.Visible = false;
             // 
             // label_SensorVersion
@@ -819,6 +836,7 @@ namespace PriteNo
             label_SensorVersion.Name = "label_SensorVersion";
             label_SensorVersion.Size = new Size(163, 23);
             label_SensorVersion.TabIndex = 98;
+            label_SensorVersion.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
             label_SensorVersion.Text = "Sensor Version";
             label_SensorVersion.Visible = false;
             // 
@@ -831,6 +849,7 @@ namespace PriteNo
             labelSerialNumber.Padding = new Padding(3);
             labelSerialNumber.Size = new Size(300, 21);
             labelSerialNumber.TabIndex = 101;
+            labelSerialNumber.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
             labelSerialNumber.Visible = false;
             // 
             // label_SerialNumber
@@ -843,6 +862,7 @@ namespace PriteNo
             label_SerialNumber.Name = "label_SerialNumber";
             label_SerialNumber.Size = new Size(163, 23);
             label_SerialNumber.TabIndex = 100;
+            label_SerialNumber.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
             label_SerialNumber.Text = "Serial Number";
             label_SerialNumber.Visible = false;
             // 
@@ -856,7 +876,7 @@ namespace PriteNo
             ButtonUpdateFT.Tag = "";
             ButtonUpdateFT.Text = "Update FT Firmware";
             ButtonUpdateFT.UseVisualStyleBackColor = false;
-            ButtonUpdateFT.Click += buttonUpdateFT_Click;
+            ButtonUpdateFT.Click += new System.EventHandler(ButtonUpdateFT_Click);
             // 
             // ButtonToggleLCDSetting
             // 
@@ -865,11 +885,11 @@ namespace PriteNo
             ButtonToggleLCDSetting.Name = "ButtonToggleLCDSetting";
             ButtonToggleLCDSetting.Size = new Size(136, 22);
             ButtonToggleLCDSetting.TabIndex = 103;
-            ButtonToggleLCDSetting.Tag = "";
+            ButtonToggleLCDSetting.Tag = "expert";
             ButtonToggleLCDSetting.Text = "Toggle LCD Setting";
             ButtonToggleLCDSetting.UseVisualStyleBackColor = false;
             ButtonToggleLCDSetting.Visible = false;
-            ButtonToggleLCDSetting.Click += ButtonToggleLCDSetting_Click;
+            ButtonToggleLCDSetting.Click += new System.EventHandler(buttonToggleLCDSetting_Click);
             // 
             // ButtonMainMenu
             // 
@@ -897,6 +917,7 @@ namespace PriteNo
             labelFirmwareFile.Padding = new Padding(3);
             labelFirmwareFile.Size = new Size(300, 21);
             labelFirmwareFile.TabIndex = 105;
+            labelFirmwareFile.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
             // 
             // label_FirmwareFile
             // 
@@ -908,6 +929,7 @@ namespace PriteNo
             label_FirmwareFile.Name = "label_FirmwareFile";
             label_FirmwareFile.Size = new Size(74, 23);
             label_FirmwareFile.TabIndex = 106;
+            label_FirmwareFile.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
             label_FirmwareFile.Text = "Firmware:";
             // 
             // Form1
@@ -982,7 +1004,8 @@ namespace PriteNo
             Controls.Add(ButtonExit);
             Name = "Form1";
             Text = "Form1";
-            Load += Form1_Load;
+            FormClosing += new System.Windows.Forms.FormClosingEventHandler(Form1_FormClosing);
+            SizeChanged += new EventHandler(Form1_SizeChanged);
             ResumeLayout(false);
             PerformLayout();
         }

@@ -4,8 +4,7 @@ using System.IO;
 using System.Net.Http;
 using System.Reflection;
 using System.Windows.Forms;
-using PriteNo.Properties;
-using static PriteNo.Output;
+using Output;
 
 namespace PriteNo
 {
@@ -86,10 +85,10 @@ namespace PriteNo
         private string msLastPort = "";
         private string msLastVersion = "";
         /// <summary>
-        /// The program starts in the init state with no product assigned.
+        /// The program starts idle, on the product chosen in the device menu.
         /// </summary>
         public ProgramState meState = ProgramState.pgmInit;
-        public ProductSelected meProduct = ProductSelected.Unassigned;
+        public ProductSelected meProduct = UTIL.SelectedStartupProduct;
         private string msBusy = "";
         public string msShowType = "";
         public string msShowCmd = "";
