@@ -1,8 +1,11 @@
+extern alias framework;
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using PriteNo;
 
 namespace PriteNo.Tests
@@ -25,7 +28,7 @@ namespace PriteNo.Tests
             UTIL.SelectedStartupCOMPort = sPort;
             UTIL.ExpertMode = boolExpert;
             Form1 f = new Form1 { SelectedProduct = eProduct, SelectedCOMPort = sPort };
-            Get<System.Windows.Forms.Timer>(f, "TimerAutoStart").Enabled = boolAutoStart;
+            Get<Timer>(f, "TimerAutoStart").Enabled = boolAutoStart;
             f.Show();
             return f;
         }
@@ -71,6 +74,73 @@ namespace PriteNo.Tests
             string sFile = Path.Combine(sFolder, sName);
             File.WriteAllText(sFile, ":00000001FF\n");
             return sFile;
+        }
+
+        /// <summary>
+        /// The log written from here on: call with the length before the action, after it.
+        /// </summary>
+        public static string LogSince(Form1 f, long lStart)
+        {
+            Pump(() => Get<Output.Log>(f, "cLogger").LogListFull.Count == 0, 10);
+            string sLog = File.ReadAllText(INI.GetApplicationLogFilePath());
+            return sLog.Substring((int)Math.Min(lStart, sLog.Length));
+        }
+
+        public static long LogLength()
+        {
+            return File.Exists(INI.GetApplicationLogFilePath()) ? new FileInfo(INI.GetApplicationLogFilePath()).Length : 0;
+        }
+
+        /// <summary>
+        /// A notepad.exe ahead of the stand-in on PATH that records the files it is asked to show.
+        /// </summary>
+        public static string RecordViewedFiles()
+        {
+            string sFolder = Path.Combine(Path.GetTempPath(), "PriteNoViewer");
+            Directory.CreateDirectory(sFolder);
+            string sRecord = Path.Combine(sFolder, "viewed.txt");
+            File.WriteAllText(sRecord, "");
+            File.WriteAllText(Path.Combine(sFolder, "notepad.exe"), "#!/bin/sh\necho \"$1\" >> \"" + sRecord + "\"\n");
+            framework::System.Diagnostics.Process.Start("chmod", "+x \"" + Path.Combine(sFolder, "notepad.exe") + "\"").WaitForExit();
+            if (!Environment.GetEnvironmentVariable("PATH").StartsWith(sFolder))
+            {
+                Environment.SetEnvironmentVariable("PATH", sFolder + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
+            }
+            return sRecord;
+        }
+
+        /// <summary>
+        /// While it lives, answers every message box with the button of that caption and every
+        /// file dialog with the file, as the operator would.
+        /// </summary>
+        public sealed class Answers : IDisposable
+        {
+            private readonly Timer tm = new Timer { Interval = 100 };
+
+            public Answers(string sButton, string sFile = "")
+            {
+                tm.Tick += (s, e) =>
+                {
+                    foreach (Form fm in Application.OpenForms.Cast<Form>().ToList())
+                    {
+                        if (fm.GetType().FullName.Contains("CommonDialog"))
+                        {
+                            fm.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = sFile;
+                            fm.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
+                        }
+                        else if (fm.GetType().FullName.Contains("MessageBox"))
+                        {
+                            fm.Controls.OfType<Button>().First(b => b.Text == sButton).PerformClick();
+                        }
+                    }
+                };
+                tm.Start();
+            }
+
+            public void Dispose()
+            {
+                tm.Dispose();
+            }
         }
 
         public static void Close(Form1 f)

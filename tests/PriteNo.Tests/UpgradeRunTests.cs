@@ -1,3 +1,4 @@
+extern alias framework;
 using System.IO;
 using System.Windows.Forms;
 using PriteNo;
@@ -21,6 +22,63 @@ namespace PriteNo.Tests
             Assert.Equal("CP-14276_04.11", Devices.Value(asDevices[0], "firmware"));
             Assert.Equal("12.5", Devices.Value(asDevices[0], "q1"));
             Assert.True(Program1.Get<Button>(f, "ButtonUpdateTransmitter").Enabled);
+            Program1.Close(f);
+        }
+    
+        [Fact]
+        public void FTRun_BurnsThroughTheIPEProgrammer()
+        {
+            string[] asDevices = Devices.Use(Devices.FT("COM4", "CP-14119_40.22"));
+            Program1.Firmware("CP-14119_40.23.hex");
+            Form1 f = Program1.Open(ProductSelected.FT_ONLY, "COM4");
+
+            Program1.Click(f, "ButtonUpdateFT");
+            Assert.True(Program1.Pump(() => f.meState == ProgramState.WAITING, 120));
+
+            Assert.Equal("SUCCESS", Program1.Get<Label>(f, "labelResult").Text);
+            Assert.Equal("CP-14119_40.23", Devices.Value(asDevices[0], "firmware"));
+            Assert.Equal("1", Devices.Value(asDevices[0], "lcd"));
+            Program1.Close(f);
+        }
+
+        [Fact]
+        public void ABurnWithoutTheSuccessLine_EndsFailed()
+        {
+            string[] asDevices = Devices.Use(Devices.AG("COM3", "CP-14276_04.09"));
+            Program1.Firmware("CP-14276_04.11.hex");
+            Form1 f = Program1.Open(ProductSelected.AG_TRANSMITTER_ONLY, "COM3");
+            string sFailing = Path.Combine(Path.GetTempPath(), "PriteNoFailingProgrammer") + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(sFailing);
+            File.WriteAllText(sFailing + "ST-LINK_CLI.exe", "#!/bin/sh\necho \"Error: No target connected\"\n");
+            INI.WriteINIValue("Programmer", "STLinkFolder", sFailing, INI.GetApplicationIniFilePath());
+            framework::System.Diagnostics.Process.Start("chmod", "+x " + sFailing + "ST-LINK_CLI.exe").WaitForExit();
+
+            Program1.Click(f, "ButtonUpdateTransmitter");
+            Assert.True(Program1.Pump(() => f.meState == ProgramState.WAITING, 120));
+
+            Assert.Equal("FAILED", Program1.Get<Label>(f, "labelResult").Text);
+            Assert.Equal(System.Drawing.Color.Red, Program1.Get<Label>(f, "label_08_BURN").BackColor);
+            Assert.Equal("CP-14276_04.09", Devices.Value(asDevices[0], "firmware"));
+            Program1.Close(f);
+        }
+
+        [Fact]
+        public void Cancel_EndsTheRun_AndLeavesTheFormUsable()
+        {
+            Devices.Use(Devices.AG("COM3", "CP-14276_04.09"));
+            Program1.Firmware("CP-14276_04.11.hex");
+            Form1 f = Program1.Open(ProductSelected.AG_TRANSMITTER_ONLY, "COM3");
+
+            Program1.Click(f, "ButtonUpdateTransmitter");
+            Assert.True(Program1.Pump(() => f.meState >= ProgramState.ARCHIVE_START, 60));
+            Program1.Get<Button>(f, "buttonCancelBurn").PerformClick();
+            Assert.True(Program1.Pump(() => f.meState == ProgramState.WAITING, 120));
+
+            Assert.Equal("FAILED", Program1.Get<Label>(f, "labelResult").Text);
+            Assert.True(Program1.Get<Button>(f, "ButtonUpdateTransmitter").Enabled);
+            Program1.Click(f, "ButtonUpdateTransmitter");
+            Assert.True(Program1.Pump(() => f.meState == ProgramState.WAITING, 120));
+            Assert.Equal("SUCCESS", Program1.Get<Label>(f, "labelResult").Text);
             Program1.Close(f);
         }
     }
