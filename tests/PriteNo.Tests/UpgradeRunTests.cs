@@ -81,5 +81,31 @@ namespace PriteNo.Tests
             Assert.Equal("SUCCESS", Program1.Get<Label>(f, "labelResult").Text);
             Program1.Close(f);
         }
+    
+        [Fact]
+        public void RegressionRun_BurnsEachListedOlderFirmware_AndRecordsTheResults()
+        {
+            string[] asDevices = Devices.Use(Devices.AG("COM3", "CP-14276_04.09"));
+            Program1.Firmware("CP-14276_04.10.hex", "Older Firmware");
+            string sFlag = INI.UserDocumentsAppRegressionFolder + "regression_tests_ag.csv";
+            Directory.CreateDirectory(INI.UserDocumentsAppRegressionFolder);
+            File.WriteAllText(sFlag, "04.10\n");
+            try
+            {
+                Form1 f = Program1.Open(ProductSelected.AG_TRANSMITTER_ONLY, "COM3", boolAutoStart: true);
+                string[] asResults = new string[0];
+                Assert.True(Program1.Pump(() => (asResults = Directory.GetFiles(INI.UserDocumentsAppRegressionFolder, "regression_test_results_ag_*.csv")).Length == 1
+                    && File.ReadAllLines(asResults[0]).Length == 2 && f.meState == ProgramState.WAITING, 120));
+
+                Assert.All(File.ReadAllLines(asResults[0]), s => Assert.Contains("New:CP-14276_04.10, Result:True", s));
+                Assert.Equal("REGRESSION", Program1.Get<Label>(f, "label_08_BURN").Text);
+                Assert.Equal("CP-14276_04.10", Devices.Value(asDevices[0], "firmware"));
+                Program1.Close(f);
+            }
+            finally
+            {
+                File.Delete(sFlag);
+            }
+        }
     }
 }
