@@ -56,7 +56,7 @@ namespace PriteNo.Tests
         [Fact]
         public void SaveSettings_ThenLoadSettings_PutsTheSavedValuesBack()
         {
-            string sViewed = Program1.RecordViewedFiles();
+            string sViewed = Program1.Record("notepad.exe");
             Program1.Click(f, "ButtonSaveSettings");
             string sCopy = Directory.GetFiles(INI.UserDocumentsAppFolder + "Settings", "250904837.UserSaved.*.csv").OrderBy(s => s).Last();
             Assert.Contains("q1,12.5,210", File.ReadAllLines(sCopy));
@@ -73,7 +73,7 @@ namespace PriteNo.Tests
         [Fact]
         public void OpenSettings_ShowsTheChosenFile_AndVerifySettingsInFile_ReportsAValueOutOfRange()
         {
-            string sViewed = Program1.RecordViewedFiles();
+            string sViewed = Program1.Record("notepad.exe");
             string sFile = Path.Combine(INI.UserDocumentsAppFolder, "OutOfRange.csv");
             File.WriteAllText(sFile, "q1,20000,210\nq4,40,230\n");
             long lStart = Program1.LogLength();
@@ -92,7 +92,7 @@ namespace PriteNo.Tests
         [Fact]
         public void OpenCommands_OpenVersions_AndViewLog_ShowTheirFiles()
         {
-            string sViewed = Program1.RecordViewedFiles();
+            string sViewed = Program1.Record("notepad.exe");
             Program1.Click(f, "ButtonOpenCommands");
             Program1.Click(f, "buttonLoadVersionsFile");
             Program1.Click(f, "buttonOpenVersionsFile");

@@ -92,16 +92,17 @@ namespace PriteNo.Tests
         }
 
         /// <summary>
-        /// A notepad.exe ahead of the stand-in on PATH that records the files it is asked to show.
+        /// A program of that name ahead of the stand-in on PATH that records the last argument of
+        /// each start; returns the record file.
         /// </summary>
-        public static string RecordViewedFiles()
+        public static string Record(string sProgram)
         {
-            string sFolder = Path.Combine(Path.GetTempPath(), "PriteNoViewer");
+            string sFolder = Path.Combine(Path.GetTempPath(), "PriteNoRecorders");
             Directory.CreateDirectory(sFolder);
-            string sRecord = Path.Combine(sFolder, "viewed.txt");
+            string sRecord = Path.Combine(sFolder, sProgram + ".txt");
             File.WriteAllText(sRecord, "");
-            File.WriteAllText(Path.Combine(sFolder, "notepad.exe"), "#!/bin/sh\necho \"$1\" >> \"" + sRecord + "\"\n");
-            framework::System.Diagnostics.Process.Start("chmod", "+x \"" + Path.Combine(sFolder, "notepad.exe") + "\"").WaitForExit();
+            File.WriteAllText(Path.Combine(sFolder, sProgram), "#!/bin/sh\nfor a in \"$@\"; do last=\"$a\"; done\necho \"$last\" >> \"" + sRecord + "\"\n");
+            framework::System.Diagnostics.Process.Start("chmod", "+x \"" + Path.Combine(sFolder, sProgram) + "\"").WaitForExit();
             if (!Environment.GetEnvironmentVariable("PATH").StartsWith(sFolder))
             {
                 Environment.SetEnvironmentVariable("PATH", sFolder + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH"));
