@@ -86,7 +86,7 @@ namespace System.IO.Ports
         }
 
         #region The simulated transmitter
-        private static IEnumerable<string> DeviceFiles()
+        internal static IEnumerable<string> DeviceFiles()
         {
             string s = Environment.GetEnvironmentVariable(DevicesVariable) ?? "";
             return s.Split(new[] { Path.PathSeparator }, StringSplitOptions.RemoveEmptyEntries).Where(File.Exists);
@@ -97,7 +97,7 @@ namespace System.IO.Ports
             return DeviceFiles().FirstOrDefault(s => string.Equals(ReadState(s)["port"], sPort, StringComparison.OrdinalIgnoreCase));
         }
 
-        private static Dictionary<string, string> ReadState(string sFile)
+        internal static Dictionary<string, string> ReadState(string sFile)
         {
             var d = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase) { ["port"] = "" };
             foreach (string sLine in File.ReadAllLines(sFile).Where(l => l.Contains("=")))

@@ -156,6 +156,14 @@ namespace PriteNo.Tests
         }
 
         [Fact]
+        public void COMPorts_ListsEachPortWithItsDeviceName()
+        {
+            long lStart = Program1.LogLength();
+            Program1.Click(f, "ButtonCOMPorts");
+            Assert.True(Program1.Pump(() => Program1.LogSince(f, lStart).Contains("COM4: Simulated FT transmitter (COM4)"), 10));
+        }
+
+        [Fact]
         public void ExitAndMainMenu_CloseTheForm_ButNotDuringARun()
         {
             Program1.Firmware("CP-14276_04.11.hex");
