@@ -83,6 +83,28 @@ namespace PriteNo.Tests
         }
     
         [Fact]
+        public void Pause_HoldsTheRunUntilResumed()
+        {
+            Devices.Use(Devices.AG("COM3", "CP-14276_04.09"));
+            Program1.Firmware("CP-14276_04.11.hex");
+            Form1 f = Program1.Open(ProductSelected.AG_TRANSMITTER_ONLY, "COM3");
+
+            Program1.Click(f, "ButtonUpdateTransmitter");
+            Assert.True(Program1.Pump(() => f.meState >= ProgramState.DETECT_USB_DATA_PORTS, 60));
+            Program1.Get<Button>(f, "buttonPauseUpdate").PerformClick();
+            Program1.Pump(() => false, 2);
+            ProgramState eHeld = f.meState;
+            Program1.Pump(() => false, 1);
+            Assert.Equal(eHeld, f.meState);
+            Assert.True(eHeld < ProgramState.UPGRADE_COMPLETE);
+
+            Program1.Get<Button>(f, "buttonPauseUpdate").PerformClick();
+            Assert.True(Program1.Pump(() => f.meState == ProgramState.WAITING, 120));
+            Assert.Equal("SUCCESS", Program1.Get<Label>(f, "labelResult").Text);
+            Program1.Close(f);
+        }
+
+        [Fact]
         public void RegressionRun_BurnsEachListedOlderFirmware_AndRecordsTheResults()
         {
             string[] asDevices = Devices.Use(Devices.AG("COM3", "CP-14276_04.09"));
