@@ -58,6 +58,9 @@ namespace PriteNo.Tests
         public void TheMenuListsBothDevices_HandsTheChoiceToForm1_AndComesBackUntilExit()
         {
             Devices.Use(Devices.AG("COM3"), Devices.FT("COM4"));
+            // Without firmware files, an upgrade that Form1 starts by itself changes no device.
+            Directory.CreateDirectory(INI.UserDocumentsAppFolder);
+            foreach (string sHex in Directory.GetFiles(INI.UserDocumentsAppFolder, "*.hex")) { File.Delete(sHex); }
             List<string> lsSeen = RunProgram("COM4", "buttonFT", 2);
 
             Assert.Equal(5, lsSeen.Count);
