@@ -309,7 +309,7 @@ namespace PriteNo
                             break;
                         }
                         StepStart(label_09_NEWUPGRADESETTINGS);
-                        meState = SendTransmitterRequiredUpgradeCommands(out bool boolDampingNotRequired) ? StepDoneThen(ProgramState.SETT_SEND_RELOAD) : ProgramState.SETT_PRE_RETRY_SEND;
+                        meState = SendTransmitterRequiredUpgradeCommands(out _) ? StepDoneThen(ProgramState.SETT_SEND_RELOAD) : ProgramState.SETT_PRE_RETRY_SEND;
                         break;
                     case ProgramState.SETT_SEND_RELOAD:
                         StepStart(label_10_RESTORESETTINGS);

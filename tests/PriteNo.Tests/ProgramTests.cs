@@ -16,9 +16,10 @@ namespace PriteNo.Tests
     public class ProgramTests
     {
         /// <summary>
-        /// Runs Program.Main while an operator works the windows it opens: in the menu the device
-        /// on sPort and its product button (or Exit once iMenus menus were shown), in Form1 Main
-        /// Menu once the form is idle. Returns what each window showed.
+        /// Runs Program.Main while an operator works the windows it opens: in the update offer
+        /// Install, in the menu the device on sPort and its product button (or Exit once iMenus
+        /// menus were shown), in Form1 Main Menu once the form is idle. Returns what each window
+        /// showed.
         /// </summary>
         private static List<string> RunProgram(string sPort, string sProductButton, int iMenus)
         {
@@ -40,6 +41,11 @@ namespace PriteNo.Tests
                         }
                         lb.SelectedIndex = lb.Items.Cast<string>().ToList().FindIndex(i => i.StartsWith(sPort));
                         ((Button)fsd.Controls[sProductButton]).PerformClick();
+                    }
+                    else if (fm is FormUpdateApp fua && fm.Visible)
+                    {
+                        lsSeen.Add("update: " + fua.Controls["labelCurrentVersion"].Text + ", " + fua.Controls["labelOfferedVersion"].Text);
+                        ((Button)fua.Controls["buttonInstall"]).PerformClick();
                     }
                     else if (fm is Form1 f && f.meState == ProgramState.WAITING && fm.Visible)
                     {
@@ -114,15 +120,13 @@ namespace PriteNo.Tests
         }
 
         [Fact]
-        public void TheUpdateServerStandIn_OffersItsNewerVersion_AndItsInstallerIsDownloadedAndStarted()
+        public void AnOfferedUpdate_IsInstalledInsteadOfShowingTheMenu()
         {
             string sInstalled = Program1.Record("msiexec.exe");
-            Serve(Path.Combine(Program1.StubsFolder, "update-server"), () =>
-            {
-                Assert.True(UTIL.AppUpdate_IsUpdateAvailable("PriteNo"));
-                Assert.Equal("1.0.1.0", UTIL.AppUpdate_OfferedVersion);
-                Assert.True(UTIL.AppUpdate_DownloadInstallerFile("PriteNo"));
-            });
+            List<string> lsSeen = null;
+            Serve(Path.Combine(Program1.StubsFolder, "update-server"), () => lsSeen = RunProgram("COM3", "buttonAGTransmitter", 1));
+
+            Assert.Equal(new[] { "update: Current Version: " + UTIL.GetAppVersionString() + ", New Version: 1.0.1.0" }, lsSeen);
             string sInstaller = INI.UserDocumentsAppFolder + "PriteNoSetup.msi";
             Assert.Equal(File.ReadAllText(Path.Combine(Program1.StubsFolder, "update-server", "PriteNo", "PriteNoSetup.msi")), File.ReadAllText(sInstaller));
             Assert.True(Program1.Pump(() => File.ReadAllText(sInstalled).Trim() == sInstaller, 10));
