@@ -36,10 +36,14 @@ namespace PriteNo.Tests
         }
 
         [Fact]
-        public void TestComms_FindsTheDevice()
+        public void TestComms_FindsTheDevice_AndSaysSoInTheLogFileAndTheScreenList()
         {
+            long lStart = Program1.LogLength();
             Program1.Click(f, "buttonTestComms");
             Assert.Equal("COM3", Program1.Get<Label>(f, "labelPort").Text);
+            Assert.Contains("Device found on COM3, Version: CP-14276_04.09", Program1.LogSince(f, lStart));
+            ListBox lb = Program1.Get<ListBox>(f, "listOutput");
+            Assert.True(Program1.Pump(() => lb.Items.Cast<string>().Any(s => s.Contains("Device found on COM3")), 5));
         }
 
         [Fact]
@@ -181,16 +185,6 @@ namespace PriteNo.Tests
             Program1.Click(f2, "ButtonExit");
             Assert.False(f2.Visible);
             Assert.False(UTIL.ProgramFormExitShowMainMenu);
-        }
-
-        [Fact]
-        public void TheLogFileAndTheScreenList_GetEachLine()
-        {
-            long lStart = Program1.LogLength();
-            Program1.Click(f, "buttonTestComms");
-            Assert.Contains("Device found on COM3, Version: CP-14276_04.09", Program1.LogSince(f, lStart));
-            ListBox lb = Program1.Get<ListBox>(f, "listOutput");
-            Assert.True(Program1.Pump(() => lb.Items.Cast<string>().Any(s => s.Contains("Device found on COM3")), 5));
         }
     }
 }
