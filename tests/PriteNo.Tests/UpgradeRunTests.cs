@@ -8,6 +8,13 @@ namespace PriteNo.Tests
 {
     public class UpgradeRunTests
     {
+        private static Form1 OpenAGWithNewerFirmware(out string[] asDevices)
+        {
+            asDevices = Devices.Use(Devices.AG("COM3", "CP-14276_04.09"));
+            Program1.Firmware("CP-14276_04.11.hex");
+            return Program1.Open(ProductSelected.AG_TRANSMITTER_ONLY, "COM3");
+        }
+
         [Fact]
         public void AGRun_BurnsTheNewestFirmware_AndRestoresTheSettings()
         {
@@ -44,9 +51,7 @@ namespace PriteNo.Tests
         [Fact]
         public void ABurnWithoutTheSuccessLine_EndsFailed()
         {
-            string[] asDevices = Devices.Use(Devices.AG("COM3", "CP-14276_04.09"));
-            Program1.Firmware("CP-14276_04.11.hex");
-            Form1 f = Program1.Open(ProductSelected.AG_TRANSMITTER_ONLY, "COM3");
+            Form1 f = OpenAGWithNewerFirmware(out string[] asDevices);
             string sFailing = Path.Combine(Path.GetTempPath(), "PriteNoFailingProgrammer") + Path.DirectorySeparatorChar;
             Directory.CreateDirectory(sFailing);
             File.WriteAllText(sFailing + "ST-LINK_CLI.exe", "#!/bin/sh\necho \"Error: No target connected\"\n");
@@ -65,9 +70,7 @@ namespace PriteNo.Tests
         [Fact]
         public void Cancel_EndsTheRun_AndLeavesTheFormUsable()
         {
-            Devices.Use(Devices.AG("COM3", "CP-14276_04.09"));
-            Program1.Firmware("CP-14276_04.11.hex");
-            Form1 f = Program1.Open(ProductSelected.AG_TRANSMITTER_ONLY, "COM3");
+            Form1 f = OpenAGWithNewerFirmware(out _);
 
             Program1.Click(f, "ButtonUpdateTransmitter");
             Assert.True(Program1.Pump(() => f.meState >= ProgramState.ARCHIVE_START, 60));
@@ -85,9 +88,7 @@ namespace PriteNo.Tests
         [Fact]
         public void Pause_HoldsTheRunUntilResumed()
         {
-            Devices.Use(Devices.AG("COM3", "CP-14276_04.09"));
-            Program1.Firmware("CP-14276_04.11.hex");
-            Form1 f = Program1.Open(ProductSelected.AG_TRANSMITTER_ONLY, "COM3");
+            Form1 f = OpenAGWithNewerFirmware(out _);
 
             Program1.Click(f, "ButtonUpdateTransmitter");
             Assert.True(Program1.Pump(() => f.meState >= ProgramState.DETECT_USB_DATA_PORTS, 60));
