@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Output;
@@ -50,14 +51,15 @@ namespace PriteNo
         public void ScanPorts()
         {
             string sMethod = MethodBase.GetCurrentMethod().Name;
-            List<string> lsBefore = new List<string>();
-            foreach (object o in listDevices.Items) { lsBefore.Add(o.ToString()); }
+            string[] asBefore = listDevices.Items.Cast<string>().ToArray();
             try
             {
                 meStartupState = StartupStates.BUILD_PORT_LIST;
                 labelStatus.Text = "Scanning ports, please wait ..";
                 Refresh();
                 string[] asPorts = COM.GetArrayOfPorts();
+                mlDevices.Clear();
+                listDevices.Items.Clear();
                 if (asPorts.Length == 0)
                 {
                     meStartupState = StartupStates.LIST_NO_PORTS;
@@ -66,8 +68,6 @@ namespace PriteNo
                 {
                     meStartupState = StartupStates.SCAN_EACH_PORT_INIT;
                     COM.Closing = false;
-                    mlDevices.Clear();
-                    listDevices.Items.Clear();
                     meStartupState = StartupStates.SCANNING_PORTS;
                     foreach (string sPort in asPorts)
                     {
@@ -83,10 +83,8 @@ namespace PriteNo
                             }
                         }
                     }
-                    List<string> lsAfter = new List<string>();
-                    foreach (object o in listDevices.Items) { lsAfter.Add(o.ToString()); }
                     meStartupState = mlDevices.Count == 0 ? StartupStates.LIST_NO_DEVICES
-                        : (string.Join("\n", lsAfter) == string.Join("\n", lsBefore) ? StartupStates.LIST_VALID_NO_CHANGE : StartupStates.LIST_FOUND_DEVICES);
+                        : (UTIL.ArraysCompare(listDevices.Items.Cast<string>().ToArray(), asBefore) ? StartupStates.LIST_VALID_NO_CHANGE : StartupStates.LIST_FOUND_DEVICES);
                 }
             }
             catch (Exception ex)
