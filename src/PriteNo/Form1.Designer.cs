@@ -106,839 +106,828 @@ namespace PriteNo
             // 
             // ButtonExit
             // 
-            ButtonExit.BackColor = Color.Red;
-            ButtonExit.Location = new Point(1029, 694);
+            ButtonExit.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            ButtonExit.Location = new System.Drawing.Point(8, 501);
             ButtonExit.Name = "ButtonExit";
-            ButtonExit.Size = new Size(75, 27);
-            ButtonExit.TabIndex = 0;
+            ButtonExit.Size = new System.Drawing.Size(100, 35);
+            ButtonExit.TabIndex = 1;
+            ButtonExit.Tag = "";
             ButtonExit.Text = "Exit";
-            ButtonExit.UseVisualStyleBackColor = false;
-            ButtonExit.Click += ButtonExit_Click;
+            ButtonExit.UseVisualStyleBackColor = true;
+            ButtonExit.Click += new System.EventHandler(ButtonExit_Click);
             // 
             // label_Port
             // 
-            label_Port.AutoSize = true;
-            label_Port.BackColor = Color.LightGray;
-            label_Port.BorderStyle = BorderStyle.FixedSingle;
-            label_Port.Location = new Point(29, 195);
-            label_Port.MinimumSize = new Size(163, 23);
+            label_Port.Location = new System.Drawing.Point(191, 7);
             label_Port.Name = "label_Port";
-            label_Port.Size = new Size(163, 23);
+            label_Port.Size = new System.Drawing.Size(85, 13);
             label_Port.TabIndex = 2;
+            label_Port.Tag = "";
+            label_Port.Text = "Port: ";
+            label_Port.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             label_Port.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
-            label_Port.Text = "Selected COM Port:";
             // 
             // labelPort
             // 
-            labelPort.AutoSize = true;
-            labelPort.Location = new Point(208, 195);
-            labelPort.MinimumSize = new Size(300, 18);
+            labelPort.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
+            labelPort.Location = new System.Drawing.Point(276, 7);
             labelPort.Name = "labelPort";
-            labelPort.Padding = new Padding(3);
-            labelPort.Size = new Size(300, 21);
+            labelPort.Size = new System.Drawing.Size(130, 13);
             labelPort.TabIndex = 3;
+            labelPort.Tag = "";
+            labelPort.Text = "P O R T ";
             labelPort.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
             // 
             // label_Device
             // 
-            label_Device.AutoSize = true;
-            label_Device.BackColor = Color.LightGray;
-            label_Device.BorderStyle = BorderStyle.FixedSingle;
-            label_Device.Location = new Point(29, 225);
-            label_Device.MinimumSize = new Size(163, 13);
+            label_Device.Location = new System.Drawing.Point(191, 20);
             label_Device.Name = "label_Device";
-            label_Device.Size = new Size(163, 23);
+            label_Device.Size = new System.Drawing.Size(85, 13);
             label_Device.TabIndex = 4;
+            label_Device.Tag = "";
+            label_Device.Text = "Device: ";
+            label_Device.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             label_Device.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
-            label_Device.Text = "Detected Device:";
             // 
             // labelDevice
             // 
-            labelDevice.AutoSize = true;
-            labelDevice.Location = new Point(208, 225);
-            labelDevice.MinimumSize = new Size(300, 18);
+            labelDevice.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
+            labelDevice.Location = new System.Drawing.Point(276, 20);
             labelDevice.Name = "labelDevice";
-            labelDevice.Padding = new Padding(3);
-            labelDevice.Size = new Size(300, 21);
+            labelDevice.Size = new System.Drawing.Size(130, 13);
             labelDevice.TabIndex = 5;
+            labelDevice.Tag = "";
+            labelDevice.Text = "D E V I C E";
             labelDevice.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
             // 
             // labelVersionNew
             // 
-            labelVersionNew.AutoSize = true;
-            labelVersionNew.Location = new Point(208, 287);
-            labelVersionNew.MinimumSize = new Size(300, 18);
+            labelVersionNew.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
+            labelVersionNew.Location = new System.Drawing.Point(276, 72);
             labelVersionNew.Name = "labelVersionNew";
-            labelVersionNew.Padding = new Padding(3);
-            labelVersionNew.Size = new Size(300, 21);
+            labelVersionNew.Size = new System.Drawing.Size(130, 13);
             labelVersionNew.TabIndex = 9;
+            labelVersionNew.Tag = "";
+            labelVersionNew.Text = "V E R S I O N";
             labelVersionNew.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
             // 
             // label_VersionNew
             // 
-            label_VersionNew.AutoSize = true;
-            label_VersionNew.BackColor = Color.LightGray;
-            label_VersionNew.BorderStyle = BorderStyle.FixedSingle;
-            label_VersionNew.Location = new Point(29, 287);
-            label_VersionNew.MinimumSize = new Size(163, 13);
+            label_VersionNew.Location = new System.Drawing.Point(191, 72);
             label_VersionNew.Name = "label_VersionNew";
-            label_VersionNew.Size = new Size(163, 23);
+            label_VersionNew.Size = new System.Drawing.Size(85, 13);
             label_VersionNew.TabIndex = 8;
+            label_VersionNew.Tag = "";
+            label_VersionNew.Text = "New Version: ";
+            label_VersionNew.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             label_VersionNew.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
-            label_VersionNew.Text = "Selected New Version:";
             // 
             // labelVersionCurrent
             // 
-            labelVersionCurrent.AutoSize = true;
-            labelVersionCurrent.Location = new Point(208, 257);
-            labelVersionCurrent.MinimumSize = new Size(300, 18);
+            labelVersionCurrent.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
+            labelVersionCurrent.Location = new System.Drawing.Point(276, 46);
             labelVersionCurrent.Name = "labelVersionCurrent";
-            labelVersionCurrent.Padding = new Padding(3);
-            labelVersionCurrent.Size = new Size(300, 21);
+            labelVersionCurrent.Size = new System.Drawing.Size(130, 13);
             labelVersionCurrent.TabIndex = 7;
+            labelVersionCurrent.Tag = "";
+            labelVersionCurrent.Text = "V E R S I O N";
             labelVersionCurrent.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
             // 
             // label_VersionCurrent
             // 
-            label_VersionCurrent.AutoSize = true;
-            label_VersionCurrent.BackColor = Color.LightGray;
-            label_VersionCurrent.BorderStyle = BorderStyle.FixedSingle;
-            label_VersionCurrent.Location = new Point(29, 257);
-            label_VersionCurrent.MinimumSize = new Size(163, 13);
+            label_VersionCurrent.Location = new System.Drawing.Point(191, 46);
             label_VersionCurrent.Name = "label_VersionCurrent";
-            label_VersionCurrent.Size = new Size(163, 23);
+            label_VersionCurrent.Size = new System.Drawing.Size(85, 13);
             label_VersionCurrent.TabIndex = 6;
+            label_VersionCurrent.Tag = "";
+            label_VersionCurrent.Text = "Current Version: ";
+            label_VersionCurrent.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             label_VersionCurrent.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
-            label_VersionCurrent.Text = "Device Version:";
             // 
             // listOutput
             // 
-            listOutput.ItemHeight = 15;
-            listOutput.Location = new Point(4, 729);
+            listOutput.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right));
+            listOutput.Font = new System.Drawing.Font("Courier New", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
+            listOutput.FormattingEnabled = true;
+            listOutput.HorizontalScrollbar = true;
+            listOutput.ItemHeight = 14;
+            listOutput.Location = new System.Drawing.Point(118, 132);
             listOutput.Name = "listOutput";
-            listOutput.Size = new Size(1100, 79);
-            listOutput.TabIndex = 21;
+            listOutput.ScrollAlwaysVisible = true;
+            listOutput.Size = new System.Drawing.Size(503, 396);
+            listOutput.TabIndex = 11;
             // 
             // timer1
             // 
-            timer1.Interval = 500;
-            timer1.Tick += timer1_Tick;
+            timer1.Interval = 1000;
+            timer1.Tick += new System.EventHandler(timer1_Tick);
             // 
             // serialPort1
             // 
-            serialPort1.BaudRate = 9600;
-            serialPort1.PortName = "COM4";
-            serialPort1.StopBits = System.IO.Ports.StopBits.Two;
-            serialPort1.DataReceived += serialPort1_DataReceived;
+            serialPort1.PortName = "COM5";
+            serialPort1.DataReceived += new System.IO.Ports.SerialDataReceivedEventHandler(serialPort1_DataReceived);
             // 
             // ButtonCOMPorts
             // 
-            ButtonCOMPorts.Location = new Point(5, 195);
-            ButtonCOMPorts.Margin = new Padding(0);
+            ButtonCOMPorts.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            ButtonCOMPorts.Location = new System.Drawing.Point(627, 132);
             ButtonCOMPorts.Name = "ButtonCOMPorts";
+            ButtonCOMPorts.Size = new System.Drawing.Size(71, 28);
+            ButtonCOMPorts.TabIndex = 12;
             ButtonCOMPorts.Tag = "expert";
-            ButtonCOMPorts.Size = new Size(23, 23);
-            ButtonCOMPorts.TabIndex = 22;
-            ButtonCOMPorts.Text = "V";
+            ButtonCOMPorts.Text = "Ports";
             ButtonCOMPorts.UseVisualStyleBackColor = true;
-            ButtonCOMPorts.Click += ButtonCOMPorts_Click;
+            ButtonCOMPorts.Visible = false;
+            ButtonCOMPorts.Click += new System.EventHandler(ButtonCOMPorts_Click);
             // 
             // ButtonViewLogFle
             // 
-            ButtonViewLogFle.Location = new Point(511, 693);
-            ButtonViewLogFle.Margin = new Padding(0);
+            ButtonViewLogFle.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            ButtonViewLogFle.Location = new System.Drawing.Point(8, 427);
             ButtonViewLogFle.Name = "ButtonViewLogFle";
-            ButtonViewLogFle.Size = new Size(143, 27);
-            ButtonViewLogFle.TabIndex = 23;
-            ButtonViewLogFle.Text = "Open Log File";
+            ButtonViewLogFle.Size = new System.Drawing.Size(100, 35);
+            ButtonViewLogFle.TabIndex = 14;
+            ButtonViewLogFle.Tag = "";
+            ButtonViewLogFle.Text = "Log File";
             ButtonViewLogFle.UseVisualStyleBackColor = true;
             ButtonViewLogFle.Click += new System.EventHandler(ButtonViewLogFle_Click);
             // 
             // textInput
             // 
-            textInput.Location = new Point(294, 694);
+            textInput.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            textInput.Font = new System.Drawing.Font("Courier New", 12F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            textInput.Location = new System.Drawing.Point(627, 502);
             textInput.Name = "textInput";
+            textInput.Size = new System.Drawing.Size(147, 26);
+            textInput.TabIndex = 16;
             textInput.Tag = "expert";
-            textInput.Size = new Size(214, 23);
-            textInput.TabIndex = 25;
+            textInput.Text = " ";
             textInput.Visible = false;
             textInput.KeyPress += new KeyPressEventHandler(TextInput_KeyPress);
             // 
             // ButtonSaveSettings
             // 
-            ButtonSaveSettings.BackColor = Color.White;
-            ButtonSaveSettings.Location = new Point(508, 339);
+            ButtonSaveSettings.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            ButtonSaveSettings.Location = new System.Drawing.Point(627, 282);
             ButtonSaveSettings.Name = "ButtonSaveSettings";
-            ButtonSaveSettings.Size = new Size(146, 22);
-            ButtonSaveSettings.TabIndex = 26;
+            ButtonSaveSettings.Size = new System.Drawing.Size(147, 28);
+            ButtonSaveSettings.TabIndex = 17;
             ButtonSaveSettings.Tag = "expert";
-            ButtonSaveSettings.Text = "Save Settings EXPORT";
-            ButtonSaveSettings.UseVisualStyleBackColor = false;
+            ButtonSaveSettings.Text = "Save Settings to File";
+            ButtonSaveSettings.UseVisualStyleBackColor = true;
             ButtonSaveSettings.Visible = false;
-            ButtonSaveSettings.Click += ButtonSaveSettings_Click;
+            ButtonSaveSettings.Click += new System.EventHandler(ButtonSaveSettings_Click);
             // 
             // ButtonLoadSettings
             // 
-            ButtonLoadSettings.BackColor = Color.White;
-            ButtonLoadSettings.Location = new Point(360, 339);
+            ButtonLoadSettings.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            ButtonLoadSettings.Location = new System.Drawing.Point(627, 312);
             ButtonLoadSettings.Name = "ButtonLoadSettings";
-            ButtonLoadSettings.Size = new Size(146, 22);
-            ButtonLoadSettings.TabIndex = 27;
+            ButtonLoadSettings.Size = new System.Drawing.Size(147, 28);
+            ButtonLoadSettings.TabIndex = 18;
             ButtonLoadSettings.Tag = "expert";
-            ButtonLoadSettings.Text = "Load Settings RESTORE";
-            ButtonLoadSettings.UseVisualStyleBackColor = false;
+            ButtonLoadSettings.Text = "Write Settings from File";
+            ButtonLoadSettings.UseVisualStyleBackColor = true;
             ButtonLoadSettings.Visible = false;
-            ButtonLoadSettings.Click += ButtonLoadSettings_Click;
+            ButtonLoadSettings.Click += new System.EventHandler(ButtonLoadSettings_Click);
             // 
             // ButtonOpenSettings
             // 
-            ButtonOpenSettings.BackColor = Color.White;
-            ButtonOpenSettings.Location = new Point(212, 339);
+            ButtonOpenSettings.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            ButtonOpenSettings.Location = new System.Drawing.Point(627, 342);
             ButtonOpenSettings.Name = "ButtonOpenSettings";
-            ButtonOpenSettings.Size = new Size(146, 22);
-            ButtonOpenSettings.TabIndex = 30;
+            ButtonOpenSettings.Size = new System.Drawing.Size(147, 28);
+            ButtonOpenSettings.TabIndex = 19;
             ButtonOpenSettings.Tag = "expert";
-            ButtonOpenSettings.Text = "Open Settings";
-            ButtonOpenSettings.UseVisualStyleBackColor = false;
+            ButtonOpenSettings.Text = "Open Settings File";
+            ButtonOpenSettings.UseVisualStyleBackColor = true;
             ButtonOpenSettings.Visible = false;
-            ButtonOpenSettings.Click += ButtonOpenSettings_Click;
+            ButtonOpenSettings.Click += new System.EventHandler(ButtonOpenSettings_Click);
             // 
             // ButtonOpenCommands
             // 
-            ButtonOpenCommands.BackColor = Color.White;
-            ButtonOpenCommands.Location = new Point(300, 369);
+            ButtonOpenCommands.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            ButtonOpenCommands.Location = new System.Drawing.Point(627, 222);
             ButtonOpenCommands.Name = "ButtonOpenCommands";
-            ButtonOpenCommands.Size = new Size(206, 22);
-            ButtonOpenCommands.TabIndex = 31;
+            ButtonOpenCommands.Size = new System.Drawing.Size(71, 28);
+            ButtonOpenCommands.TabIndex = 22;
             ButtonOpenCommands.Tag = "expert";
-            ButtonOpenCommands.Text = "Open Commands\nEXPERTS ONLY!\n";
-            ButtonOpenCommands.UseVisualStyleBackColor = false;
+            ButtonOpenCommands.Text = "Open Cmds";
+            ButtonOpenCommands.UseVisualStyleBackColor = true;
             ButtonOpenCommands.Visible = false;
-            ButtonOpenCommands.Click += ButtonOpenCommands_Click;
+            ButtonOpenCommands.Click += new System.EventHandler(ButtonOpenCommands_Click);
             // 
             // ButtonLoadCommands
             // 
-            ButtonLoadCommands.BackColor = Color.White;
-            ButtonLoadCommands.Location = new Point(508, 369);
+            ButtonLoadCommands.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            ButtonLoadCommands.Location = new System.Drawing.Point(703, 222);
             ButtonLoadCommands.Name = "ButtonLoadCommands";
-            ButtonLoadCommands.Size = new Size(206, 22);
-            ButtonLoadCommands.TabIndex = 32;
+            ButtonLoadCommands.Size = new System.Drawing.Size(71, 28);
+            ButtonLoadCommands.TabIndex = 25;
             ButtonLoadCommands.Tag = "expert";
-            ButtonLoadCommands.Text = "LOAD Commands\nEXPERTS ONLY!\n";
-            ButtonLoadCommands.UseVisualStyleBackColor = false;
+            ButtonLoadCommands.Text = "Load Cmds";
+            ButtonLoadCommands.UseVisualStyleBackColor = true;
             ButtonLoadCommands.Visible = false;
-            ButtonLoadCommands.Click += ButtonLoadCommands_Click;
+            ButtonLoadCommands.Click += new System.EventHandler(ButtonLoadCommands_Click);
             // 
             // ButtonWriteCalOn
             // 
-            ButtonWriteCalOn.BackColor = Color.White;
-            ButtonWriteCalOn.Location = new Point(360, 369);
+            ButtonWriteCalOn.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            ButtonWriteCalOn.Location = new System.Drawing.Point(627, 162);
             ButtonWriteCalOn.Name = "ButtonWriteCalOn";
-            ButtonWriteCalOn.Size = new Size(146, 22);
-            ButtonWriteCalOn.TabIndex = 34;
+            ButtonWriteCalOn.Size = new System.Drawing.Size(71, 28);
+            ButtonWriteCalOn.TabIndex = 26;
             ButtonWriteCalOn.Tag = "expert";
-            ButtonWriteCalOn.Text = "Put Cal Back ON";
-            ButtonWriteCalOn.UseVisualStyleBackColor = false;
+            ButtonWriteCalOn.Text = "Cal.On";
+            ButtonWriteCalOn.UseVisualStyleBackColor = true;
             ButtonWriteCalOn.Visible = false;
-            ButtonWriteCalOn.Click += ButtonWriteCalOn_Click;
+            ButtonWriteCalOn.Click += new System.EventHandler(ButtonWriteCalOn_Click);
             // 
             // ButtonResetSoft
             // 
-            ButtonResetSoft.BackColor = Color.White;
-            ButtonResetSoft.Location = new Point(300, 399);
+            ButtonResetSoft.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            ButtonResetSoft.Location = new System.Drawing.Point(703, 162);
             ButtonResetSoft.Name = "ButtonResetSoft";
-            ButtonResetSoft.Size = new Size(146, 22);
-            ButtonResetSoft.TabIndex = 35;
+            ButtonResetSoft.Size = new System.Drawing.Size(71, 28);
+            ButtonResetSoft.TabIndex = 27;
             ButtonResetSoft.Tag = "expert";
-            ButtonResetSoft.Text = "Reset Soft";
-            ButtonResetSoft.UseVisualStyleBackColor = false;
+            ButtonResetSoft.Text = "ResetSoft";
+            ButtonResetSoft.UseVisualStyleBackColor = true;
             ButtonResetSoft.Visible = false;
-            ButtonResetSoft.Click += ButtonResetSoft_Click;
+            ButtonResetSoft.Click += new System.EventHandler(ButtonResetSoft_Click);
             // 
             // ButtonSendDampingConfiguration
             // 
-            ButtonSendDampingConfiguration.BackColor = Color.White;
-            ButtonSendDampingConfiguration.Location = new Point(508, 399);
+            ButtonSendDampingConfiguration.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            ButtonSendDampingConfiguration.Location = new System.Drawing.Point(627, 372);
             ButtonSendDampingConfiguration.Name = "ButtonSendDampingConfiguration";
-            ButtonSendDampingConfiguration.Size = new Size(206, 22);
-            ButtonSendDampingConfiguration.TabIndex = 38;
+            ButtonSendDampingConfiguration.Size = new System.Drawing.Size(147, 28);
+            ButtonSendDampingConfiguration.TabIndex = 28;
             ButtonSendDampingConfiguration.Tag = "expert";
-            ButtonSendDampingConfiguration.Text = "Send Damping Configuration";
-            ButtonSendDampingConfiguration.TextAlign = ContentAlignment.TopCenter;
-            ButtonSendDampingConfiguration.UseVisualStyleBackColor = false;
+            ButtonSendDampingConfiguration.Text = "Send Damping Cmds";
+            ButtonSendDampingConfiguration.UseVisualStyleBackColor = true;
             ButtonSendDampingConfiguration.Visible = false;
-            ButtonSendDampingConfiguration.Click += ButtonSendDampingConfiguration_Click;
+            ButtonSendDampingConfiguration.Click += new System.EventHandler(ButtonSendDampingConfiguration_Click);
             // 
             // buttonExpert
             // 
-            buttonExpert.BackColor = Color.White;
-            buttonExpert.Location = new Point(919, 694);
+            buttonExpert.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            buttonExpert.ForeColor = System.Drawing.SystemColors.ControlText;
+            buttonExpert.Location = new System.Drawing.Point(8, 390);
             buttonExpert.Name = "buttonExpert";
-            buttonExpert.Size = new Size(114, 27);
-            buttonExpert.TabIndex = 39;
-            buttonExpert.Text = "InExpertModeButton?";
-            buttonExpert.UseVisualStyleBackColor = false;
+            buttonExpert.Size = new System.Drawing.Size(100, 35);
+            buttonExpert.TabIndex = 29;
+            buttonExpert.Tag = "";
+            buttonExpert.Text = "Expert Mode";
+            buttonExpert.UseVisualStyleBackColor = true;
+            buttonExpert.Visible = false;
             buttonExpert.Click += new System.EventHandler(ButtonExpert_Click);
             // 
             // ButtonUpdateTransmitter
             // 
-            ButtonUpdateTransmitter.BackColor = Color.White;
-            ButtonUpdateTransmitter.Location = new Point(6, 31);
+            ButtonUpdateTransmitter.Font = new System.Drawing.Font("Microsoft Sans Serif", 14.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            ButtonUpdateTransmitter.Location = new System.Drawing.Point(8, 10);
             ButtonUpdateTransmitter.Name = "ButtonUpdateTransmitter";
-            ButtonUpdateTransmitter.Size = new Size(244, 24);
-            ButtonUpdateTransmitter.TabIndex = 40;
-            ButtonUpdateTransmitter.Text = "Begin Update\nTransmitter Firmware";
-            ButtonUpdateTransmitter.UseVisualStyleBackColor = false;
+            ButtonUpdateTransmitter.Size = new System.Drawing.Size(162, 114);
+            ButtonUpdateTransmitter.TabIndex = 30;
+            ButtonUpdateTransmitter.Tag = "";
+            ButtonUpdateTransmitter.Text = "Update Transmitter";
+            ButtonUpdateTransmitter.UseVisualStyleBackColor = true;
             ButtonUpdateTransmitter.Click += new System.EventHandler(ButtonUpdateTransmitter_Click);
             // 
             // labelResult
             // 
-            labelResult.AutoSize = true;
-            labelResult.Location = new Point(208, 317);
-            labelResult.MinimumSize = new Size(300, 18);
+            labelResult.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
+            labelResult.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
+            labelResult.Font = new System.Drawing.Font("Microsoft Sans Serif", 16F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            labelResult.Location = new System.Drawing.Point(512, 9);
             labelResult.Name = "labelResult";
-            labelResult.Padding = new Padding(3);
-            labelResult.Size = new Size(300, 21);
-            labelResult.TabIndex = 41;
+            labelResult.Size = new System.Drawing.Size(261, 115);
+            labelResult.TabIndex = 32;
+            labelResult.Tag = "";
+            labelResult.Text = "FAILED";
+            labelResult.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            labelResult.Visible = false;
             // 
             // label_01_INIT
             // 
-            label_01_INIT.AutoSize = true;
-            label_01_INIT.BackColor = Color.White;
+            label_01_INIT.BackColor = Color.Fuchsia;
             label_01_INIT.BorderStyle = BorderStyle.FixedSingle;
-            label_01_INIT.Location = new Point(29, 317);
-            label_01_INIT.MinimumSize = new Size(163, 13);
+            label_01_INIT.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            label_01_INIT.Location = new System.Drawing.Point(8, 132);
             label_01_INIT.Name = "label_01_INIT";
-            label_01_INIT.Size = new Size(163, 23);
-            label_01_INIT.TabIndex = 42;
-            label_01_INIT.Text = "Software/Device Version:";
+            label_01_INIT.Size = new System.Drawing.Size(100, 18);
+            label_01_INIT.TabIndex = 33;
+            label_01_INIT.Tag = "";
+            label_01_INIT.Text = "INIT";
             // 
             // label_02_SOFTWARE
             // 
-            label_02_SOFTWARE.AutoSize = true;
-            label_02_SOFTWARE.BackColor = Color.White;
+            label_02_SOFTWARE.BackColor = Color.Fuchsia;
             label_02_SOFTWARE.BorderStyle = BorderStyle.FixedSingle;
-            label_02_SOFTWARE.Location = new Point(510, 317);
-            label_02_SOFTWARE.MinimumSize = new Size(163, 13);
+            label_02_SOFTWARE.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            label_02_SOFTWARE.Location = new System.Drawing.Point(8, 152);
             label_02_SOFTWARE.Name = "label_02_SOFTWARE";
-            label_02_SOFTWARE.Size = new Size(153, 23);
-            label_02_SOFTWARE.TabIndex = 43;
-            label_02_SOFTWARE.Text = "Step 02 Upgrader";
+            label_02_SOFTWARE.Size = new System.Drawing.Size(100, 18);
+            label_02_SOFTWARE.TabIndex = 34;
+            label_02_SOFTWARE.Tag = "";
+            label_02_SOFTWARE.Text = "SOFTWARE";
             // 
             // label_03_PROGRAMMER
             // 
-            label_03_PROGRAMMER.AutoSize = true;
-            label_03_PROGRAMMER.BackColor = Color.White;
+            label_03_PROGRAMMER.BackColor = Color.Fuchsia;
             label_03_PROGRAMMER.BorderStyle = BorderStyle.FixedSingle;
-            label_03_PROGRAMMER.Location = new Point(566, 465);
-            label_03_PROGRAMMER.MinimumSize = new Size(137, 23);
+            label_03_PROGRAMMER.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            label_03_PROGRAMMER.Location = new System.Drawing.Point(8, 172);
             label_03_PROGRAMMER.Name = "label_03_PROGRAMMER";
-            label_03_PROGRAMMER.Size = new Size(138, 23);
-            label_03_PROGRAMMER.TabIndex = 48;
+            label_03_PROGRAMMER.Size = new System.Drawing.Size(100, 18);
+            label_03_PROGRAMMER.TabIndex = 35;
             label_03_PROGRAMMER.Tag = "";
-            label_03_PROGRAMMER.Text = "Step 03 Programmer";
+            label_03_PROGRAMMER.Text = "TOOL";
             // 
             // label_06_FIRMWAREFILE
             // 
-            label_06_FIRMWAREFILE.AutoSize = true;
-            label_06_FIRMWAREFILE.BackColor = Color.White;
+            label_06_FIRMWAREFILE.BackColor = Color.Fuchsia;
             label_06_FIRMWAREFILE.BorderStyle = BorderStyle.FixedSingle;
-            label_06_FIRMWAREFILE.Location = new Point(212, 397);
-            label_06_FIRMWAREFILE.MinimumSize = new Size(163, 13);
+            label_06_FIRMWAREFILE.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            label_06_FIRMWAREFILE.Location = new System.Drawing.Point(8, 232);
             label_06_FIRMWAREFILE.Name = "label_06_FIRMWAREFILE";
-            label_06_FIRMWAREFILE.Size = new Size(146, 23);
-            label_06_FIRMWAREFILE.TabIndex = 49;
-            label_06_FIRMWAREFILE.Text = "Step 06 Firmware file";
+            label_06_FIRMWAREFILE.Size = new System.Drawing.Size(100, 18);
+            label_06_FIRMWAREFILE.TabIndex = 38;
+            label_06_FIRMWAREFILE.Tag = "";
+            label_06_FIRMWAREFILE.Text = "FIRMWARE";
             // 
             // label_05_TARGET
             // 
-            label_05_TARGET.AutoSize = true;
-            label_05_TARGET.BackColor = Color.White;
+            label_05_TARGET.BackColor = Color.Fuchsia;
             label_05_TARGET.BorderStyle = BorderStyle.FixedSingle;
-            label_05_TARGET.Location = new Point(212, 465);
-            label_05_TARGET.MinimumSize = new Size(137, 23);
+            label_05_TARGET.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            label_05_TARGET.Location = new System.Drawing.Point(8, 212);
             label_05_TARGET.Name = "label_05_TARGET";
-            label_05_TARGET.Size = new Size(117, 23);
-            label_05_TARGET.TabIndex = 52;
-            label_05_TARGET.Text = "Step 05 Target";
+            label_05_TARGET.Size = new System.Drawing.Size(100, 18);
+            label_05_TARGET.TabIndex = 37;
+            label_05_TARGET.Tag = "";
+            label_05_TARGET.Text = "DEVICE";
             // 
             // label_04_COMPORT
             // 
-            label_04_COMPORT.AutoSize = true;
-            label_04_COMPORT.BackColor = Color.White;
+            label_04_COMPORT.BackColor = Color.Fuchsia;
             label_04_COMPORT.BorderStyle = BorderStyle.FixedSingle;
-            label_04_COMPORT.Location = new Point(211, 429);
-            label_04_COMPORT.MinimumSize = new Size(93, 13);
+            label_04_COMPORT.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            label_04_COMPORT.Location = new System.Drawing.Point(8, 192);
             label_04_COMPORT.Name = "label_04_COMPORT";
-            label_04_COMPORT.Size = new Size(93, 23);
-            label_04_COMPORT.TabIndex = 53;
-            label_04_COMPORT.Text = "Step 04 Port";
+            label_04_COMPORT.Size = new System.Drawing.Size(100, 18);
+            label_04_COMPORT.TabIndex = 36;
+            label_04_COMPORT.Tag = "";
+            label_04_COMPORT.Text = "COM PORT";
             // 
             // label_12_CONFIRMSETTINGS
             // 
-            label_12_CONFIRMSETTINGS.AutoSize = true;
-            label_12_CONFIRMSETTINGS.BackColor = Color.White;
+            label_12_CONFIRMSETTINGS.BackColor = Color.Fuchsia;
             label_12_CONFIRMSETTINGS.BorderStyle = BorderStyle.FixedSingle;
-            label_12_CONFIRMSETTINGS.Location = new Point(212, 369);
-            label_12_CONFIRMSETTINGS.MinimumSize = new Size(137, 23);
+            label_12_CONFIRMSETTINGS.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            label_12_CONFIRMSETTINGS.Location = new System.Drawing.Point(8, 352);
             label_12_CONFIRMSETTINGS.Name = "label_12_CONFIRMSETTINGS";
-            label_12_CONFIRMSETTINGS.Size = new Size(200, 23);
-            label_12_CONFIRMSETTINGS.TabIndex = 59;
-            label_12_CONFIRMSETTINGS.Text = "Step 12 Confirm/Load Settings";
+            label_12_CONFIRMSETTINGS.Size = new System.Drawing.Size(100, 18);
+            label_12_CONFIRMSETTINGS.TabIndex = 44;
+            label_12_CONFIRMSETTINGS.Tag = "";
+            label_12_CONFIRMSETTINGS.Text = "VERIFY";
             // 
             // label_11_POSTBURNEXPORTSETTINGS
             // 
-            label_11_POSTBURNEXPORTSETTINGS.AutoSize = true;
-            label_11_POSTBURNEXPORTSETTINGS.BackColor = Color.White;
+            label_11_POSTBURNEXPORTSETTINGS.BackColor = Color.Fuchsia;
             label_11_POSTBURNEXPORTSETTINGS.BorderStyle = BorderStyle.FixedSingle;
-            label_11_POSTBURNEXPORTSETTINGS.Location = new Point(212, 339);
-            label_11_POSTBURNEXPORTSETTINGS.MinimumSize = new Size(137, 23);
+            label_11_POSTBURNEXPORTSETTINGS.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            label_11_POSTBURNEXPORTSETTINGS.Location = new System.Drawing.Point(8, 332);
             label_11_POSTBURNEXPORTSETTINGS.Name = "label_11_POSTBURNEXPORTSETTINGS";
-            label_11_POSTBURNEXPORTSETTINGS.Size = new Size(243, 23);
-            label_11_POSTBURNEXPORTSETTINGS.TabIndex = 60;
-            label_11_POSTBURNEXPORTSETTINGS.Text = "Step 11 Post Burn Export Settings";
+            label_11_POSTBURNEXPORTSETTINGS.Size = new System.Drawing.Size(100, 18);
+            label_11_POSTBURNEXPORTSETTINGS.TabIndex = 43;
+            label_11_POSTBURNEXPORTSETTINGS.Tag = "";
+            label_11_POSTBURNEXPORTSETTINGS.Text = "EXPORT";
             // 
             // label_10_RESTORESETTINGS
             // 
-            label_10_RESTORESETTINGS.AutoSize = true;
-            label_10_RESTORESETTINGS.BackColor = Color.White;
+            label_10_RESTORESETTINGS.BackColor = Color.Fuchsia;
             label_10_RESTORESETTINGS.BorderStyle = BorderStyle.FixedSingle;
-            label_10_RESTORESETTINGS.Location = new Point(212, 309);
-            label_10_RESTORESETTINGS.MinimumSize = new Size(137, 23);
+            label_10_RESTORESETTINGS.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            label_10_RESTORESETTINGS.Location = new System.Drawing.Point(8, 312);
             label_10_RESTORESETTINGS.Name = "label_10_RESTORESETTINGS";
-            label_10_RESTORESETTINGS.Size = new Size(180, 23);
-            label_10_RESTORESETTINGS.TabIndex = 61;
-            label_10_RESTORESETTINGS.Text = "Step 10 Restore Settings";
+            label_10_RESTORESETTINGS.Size = new System.Drawing.Size(100, 18);
+            label_10_RESTORESETTINGS.TabIndex = 42;
+            label_10_RESTORESETTINGS.Tag = "";
+            label_10_RESTORESETTINGS.Text = "RESTORE";
             // 
             // label_09_NEWUPGRADESETTINGS
             // 
-            label_09_NEWUPGRADESETTINGS.AutoSize = true;
-            label_09_NEWUPGRADESETTINGS.BackColor = Color.White;
+            label_09_NEWUPGRADESETTINGS.BackColor = Color.Fuchsia;
             label_09_NEWUPGRADESETTINGS.BorderStyle = BorderStyle.FixedSingle;
-            label_09_NEWUPGRADESETTINGS.Location = new Point(212, 279);
-            label_09_NEWUPGRADESETTINGS.MinimumSize = new Size(137, 23);
+            label_09_NEWUPGRADESETTINGS.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            label_09_NEWUPGRADESETTINGS.Location = new System.Drawing.Point(8, 292);
             label_09_NEWUPGRADESETTINGS.Name = "label_09_NEWUPGRADESETTINGS";
-            label_09_NEWUPGRADESETTINGS.Size = new Size(222, 23);
-            label_09_NEWUPGRADESETTINGS.TabIndex = 62;
-            label_09_NEWUPGRADESETTINGS.Text = "Step 09 New Upgrade Settings";
+            label_09_NEWUPGRADESETTINGS.Size = new System.Drawing.Size(100, 18);
+            label_09_NEWUPGRADESETTINGS.TabIndex = 41;
+            label_09_NEWUPGRADESETTINGS.Tag = "";
+            label_09_NEWUPGRADESETTINGS.Text = "UPDATE";
             // 
             // label_08_BURN
             // 
-            label_08_BURN.AutoSize = true;
-            label_08_BURN.BackColor = Color.White;
+            label_08_BURN.BackColor = Color.Fuchsia;
             label_08_BURN.BorderStyle = BorderStyle.FixedSingle;
-            label_08_BURN.Location = new Point(212, 249);
-            label_08_BURN.MinimumSize = new Size(137, 23);
+            label_08_BURN.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            label_08_BURN.Location = new System.Drawing.Point(8, 272);
             label_08_BURN.Name = "label_08_BURN";
-            label_08_BURN.Size = new Size(97, 23);
-            label_08_BURN.TabIndex = 63;
-            label_08_BURN.Text = "Step 08 Burn";
+            label_08_BURN.Size = new System.Drawing.Size(100, 18);
+            label_08_BURN.TabIndex = 40;
+            label_08_BURN.Tag = "";
+            label_08_BURN.Text = "BURN";
             // 
             // label_07_ARCHIVESETTINGS
             // 
-            label_07_ARCHIVESETTINGS.AutoSize = true;
-            label_07_ARCHIVESETTINGS.BackColor = Color.White;
+            label_07_ARCHIVESETTINGS.BackColor = Color.Fuchsia;
             label_07_ARCHIVESETTINGS.BorderStyle = BorderStyle.FixedSingle;
-            label_07_ARCHIVESETTINGS.Location = new Point(212, 219);
-            label_07_ARCHIVESETTINGS.MinimumSize = new Size(137, 23);
+            label_07_ARCHIVESETTINGS.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            label_07_ARCHIVESETTINGS.Location = new System.Drawing.Point(8, 252);
             label_07_ARCHIVESETTINGS.Name = "label_07_ARCHIVESETTINGS";
-            label_07_ARCHIVESETTINGS.Size = new Size(199, 23);
-            label_07_ARCHIVESETTINGS.TabIndex = 64;
-            label_07_ARCHIVESETTINGS.Text = "Step 07 Archive Current Settings";
+            label_07_ARCHIVESETTINGS.Size = new System.Drawing.Size(100, 18);
+            label_07_ARCHIVESETTINGS.TabIndex = 39;
+            label_07_ARCHIVESETTINGS.Tag = "";
+            label_07_ARCHIVESETTINGS.Text = "ARCHIVE";
             // 
             // label18a
             // 
-            label18a.Anchor = AnchorStyles.Top;
-            label18a.AutoSize = true;
-            label18a.BackColor = Color.Lime;
+            label18a.BackColor = Color.Magenta;
             label18a.BorderStyle = BorderStyle.FixedSingle;
-            label18a.Location = new Point(1048, 671);
-            label18a.MinimumSize = new Size(45, 0);
+            label18a.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            label18a.Location = new System.Drawing.Point(8, 458);
             label18a.Name = "label18a";
-            label18a.Size = new Size(45, 21);
-            label18a.TabIndex = 72;
-            label18a.Text = "Ready";
+            label18a.Size = new System.Drawing.Size(80, 18);
+            label18a.TabIndex = 50;
+            label18a.Tag = "";
+            label18a.Text = "P O R T ";
             label18a.Visible = false;
             // 
             // label17a
             // 
-            label17a.Anchor = AnchorStyles.Top;
-            label17a.AutoSize = true;
-            label17a.BackColor = Color.White;
+            label17a.BackColor = Color.Magenta;
             label17a.BorderStyle = BorderStyle.FixedSingle;
-            label17a.Location = new Point(869, 671);
-            label17a.MinimumSize = new Size(75, 0);
+            label17a.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            label17a.Location = new System.Drawing.Point(8, 441);
             label17a.Name = "label17a";
-            label17a.Size = new Size(75, 21);
-            label17a.TabIndex = 71;
-            label17a.Text = "SM2200";
+            label17a.Size = new System.Drawing.Size(80, 18);
+            label17a.TabIndex = 49;
+            label17a.Tag = "";
+            label17a.Text = "P O R T ";
             label17a.Visible = false;
             // 
             // label16a
             // 
-            label16a.Anchor = AnchorStyles.Top;
-            label16a.AutoSize = true;
-            label16a.BackColor = Color.White;
+            label16a.BackColor = Color.Magenta;
             label16a.BorderStyle = BorderStyle.FixedSingle;
-            label16a.Location = new Point(682, 671);
-            label16a.MinimumSize = new Size(75, 0);
+            label16a.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            label16a.Location = new System.Drawing.Point(8, 424);
             label16a.Name = "label16a";
-            label16a.Size = new Size(75, 21);
-            label16a.TabIndex = 70;
-            label16a.Text = "....no-file..";
+            label16a.Size = new System.Drawing.Size(80, 18);
+            label16a.TabIndex = 48;
+            label16a.Tag = "";
+            label16a.Text = "P O R T ";
             label16a.Visible = false;
             // 
             // label15
             // 
-            label15.Anchor = AnchorStyles.Top;
-            label15.AutoSize = true;
-            label15.BackColor = Color.White;
+            label15.BackColor = Color.Magenta;
             label15.BorderStyle = BorderStyle.FixedSingle;
-            label15.Location = new Point(445, 671);
-            label15.MinimumSize = new Size(65, 0);
+            label15.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            label15.Location = new System.Drawing.Point(8, 407);
             label15.Name = "label15";
-            label15.Size = new Size(155, 21);
-            label15.TabIndex = 69;
-            label15.Text = "COMx 115200";
+            label15.Size = new System.Drawing.Size(80, 18);
+            label15.TabIndex = 47;
+            label15.Tag = "";
+            label15.Text = "P O R T ";
             label15.Visible = false;
             // 
             // label14
             // 
-            label14.Anchor = AnchorStyles.Top;
-            label14.AutoSize = true;
-            label14.BackColor = Color.White;
+            label14.BackColor = Color.Magenta;
             label14.BorderStyle = BorderStyle.FixedSingle;
-            label14.Location = new Point(284, 671);
-            label14.MinimumSize = new Size(60, 0);
+            label14.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            label14.Location = new System.Drawing.Point(8, 390);
             label14.Name = "label14";
-            label14.Size = new Size(155, 21);
-            label14.TabIndex = 68;
-            label14.Text = "..not connected..";
+            label14.Size = new System.Drawing.Size(80, 18);
+            label14.TabIndex = 46;
+            label14.Tag = "";
+            label14.Text = "P O R T ";
             label14.Visible = false;
             // 
             // label13
             // 
-            label13.Anchor = AnchorStyles.Top;
-            label13.AutoSize = true;
-            label13.BackColor = Color.White;
+            label13.BackColor = Color.Fuchsia;
             label13.BorderStyle = BorderStyle.FixedSingle;
-            label13.Location = new Point(21, 671);
-            label13.MinimumSize = new Size(60, 0);
+            label13.Font = new System.Drawing.Font("Microsoft Sans Serif", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            label13.Location = new System.Drawing.Point(8, 372);
             label13.Name = "label13";
-            label13.Size = new Size(260, 21);
-            label13.TabIndex = 67;
-            label13.Text = "..open-close-port..";
+            label13.Size = new System.Drawing.Size(80, 18);
+            label13.TabIndex = 45;
+            label13.Tag = "";
+            label13.Text = "PORT";
             label13.Visible = false;
             // 
             // buttonTestComms
             // 
-            buttonTestComms.BackColor = Color.White;
-            buttonTestComms.Location = new Point(211, 499);
+            buttonTestComms.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            buttonTestComms.Location = new System.Drawing.Point(627, 192);
             buttonTestComms.Name = "buttonTestComms";
-            buttonTestComms.Size = new Size(172, 22);
-            buttonTestComms.TabIndex = 76;
+            buttonTestComms.Size = new System.Drawing.Size(147, 28);
+            buttonTestComms.TabIndex = 51;
             buttonTestComms.Tag = "expert";
-            buttonTestComms.Text = "Send One Output Command";
-            buttonTestComms.UseVisualStyleBackColor = false;
+            buttonTestComms.Text = "Communication Test";
+            buttonTestComms.UseVisualStyleBackColor = true;
             buttonTestComms.Visible = false;
             buttonTestComms.Click += new System.EventHandler(ButtonTestComms_Click);
             // 
             // buttonCancelBurn
             // 
-            buttonCancelBurn.BackColor = Color.White;
-            buttonCancelBurn.Location = new Point(508, 489);
+            buttonCancelBurn.Enabled = false;
+            buttonCancelBurn.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            buttonCancelBurn.Location = new System.Drawing.Point(423, 10);
             buttonCancelBurn.Name = "buttonCancelBurn";
-            buttonCancelBurn.Size = new Size(206, 22);
-            buttonCancelBurn.TabIndex = 77;
+            buttonCancelBurn.Size = new System.Drawing.Size(83, 54);
+            buttonCancelBurn.TabIndex = 52;
             buttonCancelBurn.Tag = "";
-            buttonCancelBurn.Text = "Cancel Burn";
-            buttonCancelBurn.UseVisualStyleBackColor = false;
+            buttonCancelBurn.Text = "Cancel Update";
+            buttonCancelBurn.UseVisualStyleBackColor = true;
             buttonCancelBurn.Visible = false;
             buttonCancelBurn.Click += new System.EventHandler(ButtonCancelBurn_Click);
             // 
             // buttonPauseUpdate
             // 
-            buttonPauseUpdate.BackColor = Color.White;
-            buttonPauseUpdate.Location = new Point(508, 428);
+            buttonPauseUpdate.Enabled = false;
+            buttonPauseUpdate.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            buttonPauseUpdate.Location = new System.Drawing.Point(423, 70);
             buttonPauseUpdate.Name = "buttonPauseUpdate";
-            buttonPauseUpdate.Size = new Size(206, 22);
-            buttonPauseUpdate.TabIndex = 78;
+            buttonPauseUpdate.Size = new System.Drawing.Size(83, 54);
+            buttonPauseUpdate.TabIndex = 53;
             buttonPauseUpdate.Tag = "";
-            buttonPauseUpdate.Text = "Pause Next Instruction";
-            buttonPauseUpdate.UseVisualStyleBackColor = false;
+            buttonPauseUpdate.Text = "Pause Update";
+            buttonPauseUpdate.UseVisualStyleBackColor = true;
             buttonPauseUpdate.Visible = false;
             buttonPauseUpdate.Click += new System.EventHandler(ButtonPauseUpdate_Click);
             // 
             // labelDuration
             // 
-            labelDuration.AutoSize = true;
-            labelDuration.Location = new Point(945, 258);
-            labelDuration.MinimumSize = new Size(90, 0);
+            labelDuration.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
+            labelDuration.Location = new System.Drawing.Point(276, 98);
             labelDuration.Name = "labelDuration";
-            labelDuration.Padding = new Padding(3);
-            labelDuration.Size = new Size(90, 21);
-            labelDuration.TabIndex = 79;
+            labelDuration.Size = new System.Drawing.Size(130, 13);
+            labelDuration.TabIndex = 55;
+            labelDuration.Tag = "";
+            labelDuration.Text = "D U R A T I O N";
             labelDuration.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
-            labelDuration.Visible = false;
             // 
             // label_Duration
             // 
-            label_Duration.AutoSize = true;
-            label_Duration.BackColor = Color.White;
-            label_Duration.BorderStyle = BorderStyle.FixedSingle;
-            label_Duration.Location = new Point(918, 258);
+            label_Duration.Location = new System.Drawing.Point(191, 98);
             label_Duration.Name = "label_Duration";
-            label_Duration.Size = new Size(21, 23);
-            label_Duration.TabIndex = 80;
+            label_Duration.Size = new System.Drawing.Size(85, 13);
+            label_Duration.TabIndex = 54;
+            label_Duration.Tag = "";
+            label_Duration.Text = "Duration: ";
+            label_Duration.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             label_Duration.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
-            label_Duration.Text = "HH:MM:SSasaaa";
-            label_Duration.Visible = false;
             // 
             // timer2
             // 
-            timer2.Enabled = true;
-            timer2.Interval = 1017;
+            timer2.Interval = 1000;
             timer2.Tick += new System.EventHandler(Timer2_Tick);
             // 
             // label_Cycles
             // 
-            label_Cycles.AutoSize = true;
-            label_Cycles.BackColor = Color.White;
-            label_Cycles.BorderStyle = BorderStyle.FixedSingle;
-            label_Cycles.Location = new Point(1029, 258);
+            label_Cycles.Location = new System.Drawing.Point(191, 111);
             label_Cycles.Name = "label_Cycles";
-            label_Cycles.Size = new Size(37, 23);
-            label_Cycles.TabIndex = 81;
+            label_Cycles.Size = new System.Drawing.Size(85, 13);
+            label_Cycles.TabIndex = 56;
+            label_Cycles.Tag = "";
+            label_Cycles.Text = "Cycles: ";
+            label_Cycles.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             label_Cycles.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
-            label_Cycles.Text = "Cycles";
-            label_Cycles.Visible = false;
             // 
             // labelCycles
             // 
-            labelCycles.AutoSize = true;
-            labelCycles.Location = new Point(1072, 258);
-            labelCycles.MinimumSize = new Size(40, 0);
+            labelCycles.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
+            labelCycles.Location = new System.Drawing.Point(276, 111);
             labelCycles.Name = "labelCycles";
-            labelCycles.Padding = new Padding(3);
-            labelCycles.Size = new Size(40, 21);
-            labelCycles.TabIndex = 83;
+            labelCycles.Size = new System.Drawing.Size(130, 13);
+            labelCycles.TabIndex = 57;
+            labelCycles.Tag = "";
+            labelCycles.Text = "1 2 3 : 4 5 6";
             labelCycles.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
-            labelCycles.Visible = false;
             // 
             // labelControlClick
             // 
-            labelControlClick.AutoSize = true;
-            labelControlClick.Location = new Point(945, 232);
-            labelControlClick.MinimumSize = new Size(300, 18);
+            labelControlClick.BackColor = Color.Transparent;
+            labelControlClick.Font = new System.Drawing.Font("Microsoft Sans Serif", 16F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            labelControlClick.Location = new System.Drawing.Point(176, 9);
             labelControlClick.Name = "labelControlClick";
-            labelControlClick.Padding = new Padding(3);
-            labelControlClick.Size = new Size(300, 21);
-            labelControlClick.TabIndex = 85;
+            labelControlClick.Size = new System.Drawing.Size(226, 141);
+            labelControlClick.TabIndex = 58;
+            labelControlClick.Tag = "";
+            labelControlClick.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             labelControlClick.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
-            labelControlClick.Visible = false;
             // 
             // buttonBurnFirmware
             // 
-            buttonBurnFirmware.BackColor = Color.White;
-            buttonBurnFirmware.Location = new Point(508, 309);
+            buttonBurnFirmware.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            buttonBurnFirmware.Location = new System.Drawing.Point(627, 432);
             buttonBurnFirmware.Name = "buttonBurnFirmware";
-            buttonBurnFirmware.Size = new Size(153, 22);
-            buttonBurnFirmware.TabIndex = 88;
-            buttonBurnFirmware.Tag = "expert";
-            buttonBurnFirmware.Text = "Burn Firmware";
-            buttonBurnFirmware.UseVisualStyleBackColor = false;
+            buttonBurnFirmware.Size = new System.Drawing.Size(147, 28);
+            buttonBurnFirmware.TabIndex = 59;
+            buttonBurnFirmware.Tag = "";
+            buttonBurnFirmware.Text = "Burm Firmware";
+            buttonBurnFirmware.UseVisualStyleBackColor = true;
             buttonBurnFirmware.Visible = false;
             buttonBurnFirmware.Click += new System.EventHandler(ButtonBurnFirmware_Click);
             // 
             // buttonCompareSettings
             // 
-            buttonCompareSettings.BackColor = Color.White;
-            buttonCompareSettings.Location = new Point(669, 339);
+            buttonCompareSettings.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            buttonCompareSettings.Location = new System.Drawing.Point(627, 462);
             buttonCompareSettings.Name = "buttonCompareSettings";
-            buttonCompareSettings.Size = new Size(45, 22);
-            buttonCompareSettings.TabIndex = 90;
-            buttonCompareSettings.Tag = "expert";
+            buttonCompareSettings.Size = new System.Drawing.Size(147, 28);
+            buttonCompareSettings.TabIndex = 60;
+            buttonCompareSettings.Tag = "";
             buttonCompareSettings.Text = "Compare Settings";
-            buttonCompareSettings.UseVisualStyleBackColor = false;
+            buttonCompareSettings.UseVisualStyleBackColor = true;
             buttonCompareSettings.Visible = false;
             buttonCompareSettings.Click += new System.EventHandler(ButtonCompareSettings_Click);
             // 
             // buttonLoadVersionsFile
             // 
-            buttonLoadVersionsFile.BackColor = Color.White;
-            buttonLoadVersionsFile.Location = new Point(669, 369);
+            buttonLoadVersionsFile.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            buttonLoadVersionsFile.Location = new System.Drawing.Point(703, 252);
             buttonLoadVersionsFile.Name = "buttonLoadVersionsFile";
-            buttonLoadVersionsFile.Size = new Size(113, 22);
-            buttonLoadVersionsFile.TabIndex = 92;
+            buttonLoadVersionsFile.Size = new System.Drawing.Size(71, 28);
+            buttonLoadVersionsFile.TabIndex = 62;
             buttonLoadVersionsFile.Tag = "expert";
-            buttonLoadVersionsFile.Text = "Load Versions File";
-            buttonLoadVersionsFile.UseVisualStyleBackColor = false;
+            buttonLoadVersionsFile.Text = "Load Vers";
+            buttonLoadVersionsFile.UseVisualStyleBackColor = true;
             buttonLoadVersionsFile.Visible = false;
             buttonLoadVersionsFile.Click += new System.EventHandler(ButtonLoadVersionsFile_Click);
             // 
             // buttonOpenVersionsFile
             // 
-            buttonOpenVersionsFile.BackColor = Color.White;
-            buttonOpenVersionsFile.Location = new Point(511, 369);
+            buttonOpenVersionsFile.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            buttonOpenVersionsFile.Location = new System.Drawing.Point(627, 252);
             buttonOpenVersionsFile.Name = "buttonOpenVersionsFile";
-            buttonOpenVersionsFile.Size = new Size(149, 22);
-            buttonOpenVersionsFile.TabIndex = 93;
+            buttonOpenVersionsFile.Size = new System.Drawing.Size(71, 28);
+            buttonOpenVersionsFile.TabIndex = 61;
             buttonOpenVersionsFile.Tag = "expert";
-            buttonOpenVersionsFile.Text = "Open Versions File";
-            buttonOpenVersionsFile.UseVisualStyleBackColor = false;
+            buttonOpenVersionsFile.Text = "Open Vers";
+            buttonOpenVersionsFile.UseVisualStyleBackColor = true;
             buttonOpenVersionsFile.Visible = false;
             buttonOpenVersionsFile.Click += new System.EventHandler(ButtonOpenVersionsFile_Click);
             // 
             // buttonUpdateSensor
             // 
-            buttonUpdateSensor.BackColor = Color.White;
-            buttonUpdateSensor.Location = new Point(261, 31);
+            buttonUpdateSensor.Enabled = false;
+            buttonUpdateSensor.Font = new System.Drawing.Font("Microsoft Sans Serif", 14.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            buttonUpdateSensor.Location = new System.Drawing.Point(8, 73);
             buttonUpdateSensor.Name = "buttonUpdateSensor";
-            buttonUpdateSensor.Size = new Size(244, 24);
-            buttonUpdateSensor.TabIndex = 96;
+            buttonUpdateSensor.Size = new System.Drawing.Size(162, 53);
+            buttonUpdateSensor.TabIndex = 63;
             buttonUpdateSensor.Tag = "";
-            buttonUpdateSensor.Text = "Update Sensor Firmware";
-            buttonUpdateSensor.UseVisualStyleBackColor = false;
+            buttonUpdateSensor.Text = "Update Sensor";
+            buttonUpdateSensor.UseVisualStyleBackColor = true;
+            buttonUpdateSensor.Visible = false;
             buttonUpdateSensor.Click += new System.EventHandler(ButtonUpdateSensor_Click);
             // 
             // buttonVerifySettingsInFile
             // 
-            buttonVerifySettingsInFile.BackColor = Color.White;
-            buttonVerifySettingsInFile.Location = new Point(836, 339);
+            buttonVerifySettingsInFile.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            buttonVerifySettingsInFile.Location = new System.Drawing.Point(703, 132);
             buttonVerifySettingsInFile.Name = "buttonVerifySettingsInFile";
-            buttonVerifySettingsInFile.Size = new Size(113, 22);
-            buttonVerifySettingsInFile.TabIndex = 97;
+            buttonVerifySettingsInFile.Size = new System.Drawing.Size(71, 28);
+            buttonVerifySettingsInFile.TabIndex = 64;
             buttonVerifySettingsInFile.Tag = "expert";
-            buttonVerifySettingsInFile.Text = "Verify Settings In File";
-            buttonVerifySettingsInFile.UseVisualStyleBackColor = false;
+            buttonVerifySettingsInFile.Text = "Verify File";
+            buttonVerifySettingsInFile.UseVisualStyleBackColor = true;
             buttonVerifySettingsInFile.Visible = false;
             buttonVerifySettingsInFile.Click += new System.EventHandler(ButtonVerifySettingsInFile_Click);
             // 
             // labelSensorVersion
             // 
-            labelSensorVersion.AutoSize = true;
-            labelSensorVersion.Location = new Point(208, 378);
-            labelSensorVersion.MinimumSize = new Size(300, 18);
+            labelSensorVersion.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
+            labelSensorVersion.Location = new System.Drawing.Point(276, 85);
             labelSensorVersion.Name = "labelSensorVersion";
-            labelSensorVersion.Padding = new Padding(3);
-            labelSensorVersion.Size = new Size(300, 21);
-            labelSensorVersion.TabIndex = 99;
+            labelSensorVersion.Size = new System.Drawing.Size(130, 13);
+            labelSensorVersion.TabIndex = 66;
+            labelSensorVersion.Tag = "";
+            labelSensorVersion.Text = "V E R S I O N";
             labelSensorVersion.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
-            labelSensorVersion.Visible = false;
             // 
             // label_SensorVersion
             // 
-            label_SensorVersion.AutoSize = true;
-            label_SensorVersion.BackColor = Color.White;
-            label_SensorVersion.BorderStyle = BorderStyle.FixedSingle;
-            label_SensorVersion.Location = new Point(29, 378);
-            label_SensorVersion.MinimumSize = new Size(163, 13);
+            label_SensorVersion.Location = new System.Drawing.Point(191, 85);
             label_SensorVersion.Name = "label_SensorVersion";
-            label_SensorVersion.Size = new Size(163, 23);
-            label_SensorVersion.TabIndex = 98;
+            label_SensorVersion.Size = new System.Drawing.Size(85, 13);
+            label_SensorVersion.TabIndex = 65;
+            label_SensorVersion.Tag = "";
+            label_SensorVersion.Text = "Sensor: ";
+            label_SensorVersion.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             label_SensorVersion.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
-            label_SensorVersion.Text = "Sensor Version";
-            label_SensorVersion.Visible = false;
             // 
             // labelSerialNumber
             // 
-            labelSerialNumber.AutoSize = true;
-            labelSerialNumber.Location = new Point(208, 348);
-            labelSerialNumber.MinimumSize = new Size(300, 18);
+            labelSerialNumber.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
+            labelSerialNumber.Location = new System.Drawing.Point(276, 33);
             labelSerialNumber.Name = "labelSerialNumber";
-            labelSerialNumber.Padding = new Padding(3);
-            labelSerialNumber.Size = new Size(300, 21);
-            labelSerialNumber.TabIndex = 101;
+            labelSerialNumber.Size = new System.Drawing.Size(130, 13);
+            labelSerialNumber.TabIndex = 68;
+            labelSerialNumber.Tag = "";
+            labelSerialNumber.Text = "S E R I A L # ";
             labelSerialNumber.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
-            labelSerialNumber.Visible = false;
             // 
             // label_SerialNumber
             // 
-            label_SerialNumber.AutoSize = true;
-            label_SerialNumber.BackColor = Color.White;
-            label_SerialNumber.BorderStyle = BorderStyle.FixedSingle;
-            label_SerialNumber.Location = new Point(29, 348);
-            label_SerialNumber.MinimumSize = new Size(163, 13);
+            label_SerialNumber.Location = new System.Drawing.Point(191, 33);
             label_SerialNumber.Name = "label_SerialNumber";
-            label_SerialNumber.Size = new Size(163, 23);
-            label_SerialNumber.TabIndex = 100;
+            label_SerialNumber.Size = new System.Drawing.Size(85, 13);
+            label_SerialNumber.TabIndex = 67;
+            label_SerialNumber.Tag = "";
+            label_SerialNumber.Text = "Serial Number: ";
+            label_SerialNumber.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             label_SerialNumber.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
-            label_SerialNumber.Text = "Serial Number";
-            label_SerialNumber.Visible = false;
             // 
             // ButtonUpdateFT
             // 
-            ButtonUpdateFT.BackColor = Color.White;
-            ButtonUpdateFT.Location = new Point(513, 31);
+            ButtonUpdateFT.Font = new System.Drawing.Font("Microsoft Sans Serif", 14.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            ButtonUpdateFT.Location = new System.Drawing.Point(33, 73);
             ButtonUpdateFT.Name = "ButtonUpdateFT";
-            ButtonUpdateFT.Size = new Size(244, 24);
-            ButtonUpdateFT.TabIndex = 102;
+            ButtonUpdateFT.Size = new System.Drawing.Size(162, 53);
+            ButtonUpdateFT.TabIndex = 69;
             ButtonUpdateFT.Tag = "";
-            ButtonUpdateFT.Text = "Update FT Firmware";
-            ButtonUpdateFT.UseVisualStyleBackColor = false;
+            ButtonUpdateFT.Text = "Update FT";
+            ButtonUpdateFT.UseVisualStyleBackColor = true;
+            ButtonUpdateFT.Visible = false;
             ButtonUpdateFT.Click += new System.EventHandler(ButtonUpdateFT_Click);
             // 
             // ButtonToggleLCDSetting
             // 
-            ButtonToggleLCDSetting.BackColor = Color.White;
-            ButtonToggleLCDSetting.Location = new Point(811, 399);
+            ButtonToggleLCDSetting.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            ButtonToggleLCDSetting.Location = new System.Drawing.Point(627, 402);
             ButtonToggleLCDSetting.Name = "ButtonToggleLCDSetting";
-            ButtonToggleLCDSetting.Size = new Size(136, 22);
-            ButtonToggleLCDSetting.TabIndex = 103;
+            ButtonToggleLCDSetting.Size = new System.Drawing.Size(147, 28);
+            ButtonToggleLCDSetting.TabIndex = 70;
             ButtonToggleLCDSetting.Tag = "expert";
-            ButtonToggleLCDSetting.Text = "Toggle LCD Setting";
-            ButtonToggleLCDSetting.UseVisualStyleBackColor = false;
+            ButtonToggleLCDSetting.Text = "Toggle LCD";
+            ButtonToggleLCDSetting.UseVisualStyleBackColor = true;
             ButtonToggleLCDSetting.Visible = false;
             ButtonToggleLCDSetting.Click += new System.EventHandler(buttonToggleLCDSetting_Click);
             // 
             // ButtonMainMenu
             // 
-            ButtonMainMenu.BackColor = Color.White;
-            ButtonMainMenu.Location = new Point(842, 694);
+            ButtonMainMenu.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, 0);
+            ButtonMainMenu.Location = new System.Drawing.Point(8, 464);
             ButtonMainMenu.Name = "ButtonMainMenu";
-            ButtonMainMenu.Size = new Size(68, 27);
-            ButtonMainMenu.TabIndex = 104;
-            ButtonMainMenu.Text = "MainMenu";
-            ButtonMainMenu.UseVisualStyleBackColor = false;
-            ButtonMainMenu.Click += ButtonMainMenu_Click;
+            ButtonMainMenu.Size = new System.Drawing.Size(100, 35);
+            ButtonMainMenu.TabIndex = 71;
+            ButtonMainMenu.Tag = "";
+            ButtonMainMenu.Text = "Main Menu";
+            ButtonMainMenu.UseVisualStyleBackColor = true;
+            ButtonMainMenu.Click += new System.EventHandler(ButtonMainMenu_Click);
             // 
             // TimerAutoStart
             // 
-            TimerAutoStart.Enabled = true;
-            TimerAutoStart.Interval = 1500;
-            TimerAutoStart.Tick += TimerAutoStart_Tick;
+            TimerAutoStart.Interval = 500;
+            TimerAutoStart.Tick += new System.EventHandler(TimerAutoStart_Tick);
             // 
             // labelFirmwareFile
             // 
-            labelFirmwareFile.AutoSize = true;
-            labelFirmwareFile.Location = new Point(359, 397);
-            labelFirmwareFile.MinimumSize = new Size(300, 18);
+            labelFirmwareFile.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
+            labelFirmwareFile.Location = new System.Drawing.Point(276, 59);
             labelFirmwareFile.Name = "labelFirmwareFile";
-            labelFirmwareFile.Padding = new Padding(3);
-            labelFirmwareFile.Size = new Size(300, 21);
-            labelFirmwareFile.TabIndex = 105;
+            labelFirmwareFile.Size = new System.Drawing.Size(130, 13);
+            labelFirmwareFile.TabIndex = 73;
+            labelFirmwareFile.Tag = "";
+            labelFirmwareFile.Text = "F I L E . H E X ";
             labelFirmwareFile.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
             // 
             // label_FirmwareFile
             // 
-            label_FirmwareFile.AutoSize = true;
-            label_FirmwareFile.BackColor = Color.White;
-            label_FirmwareFile.BorderStyle = BorderStyle.FixedSingle;
-            label_FirmwareFile.Location = new Point(510, 238);
-            label_FirmwareFile.MinimumSize = new Size(163, 13);
+            label_FirmwareFile.Location = new System.Drawing.Point(191, 59);
             label_FirmwareFile.Name = "label_FirmwareFile";
-            label_FirmwareFile.Size = new Size(74, 23);
-            label_FirmwareFile.TabIndex = 106;
+            label_FirmwareFile.Size = new System.Drawing.Size(85, 13);
+            label_FirmwareFile.TabIndex = 72;
+            label_FirmwareFile.Tag = "";
+            label_FirmwareFile.Text = "Firmware File: ";
+            label_FirmwareFile.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             label_FirmwareFile.Click += new System.EventHandler(LabelBurnProcessStatus_Click);
-            label_FirmwareFile.Text = "Firmware:";
             // 
             // Form1
             // 
-            AutoScaleDimensions = new SizeF(8F, 15F);
-            AutoScaleMode = AutoScaleMode.Font;
-            ClientSize = new Size(1112, 724);
-            Controls.Add(label_FirmwareFile);
+            AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            ClientSize = new System.Drawing.Size(789, 560);
             Controls.Add(labelFirmwareFile);
+            Controls.Add(label_FirmwareFile);
             Controls.Add(ButtonMainMenu);
             Controls.Add(ButtonToggleLCDSetting);
             Controls.Add(ButtonUpdateFT);
@@ -947,40 +936,41 @@ namespace PriteNo
             Controls.Add(labelSensorVersion);
             Controls.Add(label_SensorVersion);
             Controls.Add(buttonVerifySettingsInFile);
+            Controls.Add(ButtonViewLogFle);
             Controls.Add(buttonUpdateSensor);
-            Controls.Add(buttonOpenVersionsFile);
             Controls.Add(buttonLoadVersionsFile);
+            Controls.Add(buttonOpenVersionsFile);
             Controls.Add(buttonCompareSettings);
             Controls.Add(buttonBurnFirmware);
-            Controls.Add(labelControlClick);
             Controls.Add(labelCycles);
             Controls.Add(label_Cycles);
-            Controls.Add(label_Duration);
+            Controls.Add(ButtonExit);
+            Controls.Add(buttonExpert);
             Controls.Add(labelDuration);
+            Controls.Add(label_Duration);
             Controls.Add(buttonPauseUpdate);
             Controls.Add(buttonCancelBurn);
             Controls.Add(buttonTestComms);
-            Controls.Add(label13);
-            Controls.Add(label14);
-            Controls.Add(label15);
-            Controls.Add(label16a);
-            Controls.Add(label17a);
             Controls.Add(label18a);
-            Controls.Add(label_07_ARCHIVESETTINGS);
-            Controls.Add(label_08_BURN);
-            Controls.Add(label_09_NEWUPGRADESETTINGS);
-            Controls.Add(label_10_RESTORESETTINGS);
-            Controls.Add(label_11_POSTBURNEXPORTSETTINGS);
+            Controls.Add(label17a);
+            Controls.Add(label16a);
+            Controls.Add(label15);
+            Controls.Add(label14);
+            Controls.Add(label13);
             Controls.Add(label_12_CONFIRMSETTINGS);
-            Controls.Add(label_04_COMPORT);
-            Controls.Add(label_05_TARGET);
+            Controls.Add(label_11_POSTBURNEXPORTSETTINGS);
+            Controls.Add(label_10_RESTORESETTINGS);
+            Controls.Add(label_09_NEWUPGRADESETTINGS);
+            Controls.Add(label_08_BURN);
+            Controls.Add(label_07_ARCHIVESETTINGS);
             Controls.Add(label_06_FIRMWAREFILE);
+            Controls.Add(label_05_TARGET);
+            Controls.Add(label_04_COMPORT);
             Controls.Add(label_03_PROGRAMMER);
             Controls.Add(label_02_SOFTWARE);
             Controls.Add(label_01_INIT);
             Controls.Add(labelResult);
             Controls.Add(ButtonUpdateTransmitter);
-            Controls.Add(buttonExpert);
             Controls.Add(ButtonSendDampingConfiguration);
             Controls.Add(ButtonResetSoft);
             Controls.Add(ButtonWriteCalOn);
@@ -990,9 +980,7 @@ namespace PriteNo
             Controls.Add(ButtonLoadSettings);
             Controls.Add(ButtonSaveSettings);
             Controls.Add(textInput);
-            Controls.Add(ButtonViewLogFle);
             Controls.Add(ButtonCOMPorts);
-            Controls.Add(listOutput);
             Controls.Add(labelVersionNew);
             Controls.Add(label_VersionNew);
             Controls.Add(labelVersionCurrent);
@@ -1001,9 +989,12 @@ namespace PriteNo
             Controls.Add(label_Device);
             Controls.Add(labelPort);
             Controls.Add(label_Port);
-            Controls.Add(ButtonExit);
+            Controls.Add(listOutput);
+            Controls.Add(labelControlClick);
+            MinimumSize = new System.Drawing.Size(805, 599);
             Name = "Form1";
-            Text = "Form1";
+            StartPosition = FormStartPosition.CenterScreen;
+            Text = "Dorvirio - PriteNo";
             FormClosing += new System.Windows.Forms.FormClosingEventHandler(Form1_FormClosing);
             SizeChanged += new EventHandler(Form1_SizeChanged);
             ResumeLayout(false);

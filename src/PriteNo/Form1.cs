@@ -202,8 +202,8 @@ namespace PriteNo
             if (!boolModeInit)
             {
                 boolExpertMode = UTIL.ExpertMode;
-                // buttonExpert is visible from the designer, so this branch only matters if
-                // something has hidden it before this point.
+                // buttonExpert is hidden by the designer until expert mode is on, or until a
+                // Ctrl-click on a status label (LabelBurnProcessStatus_Click) shows it.
                 if (buttonExpert.Visible == false && UTIL.ExpertMode == true)
                 {
                     buttonExpert.Visible = true;
@@ -229,8 +229,7 @@ namespace PriteNo
             LoadAllSettings();
             LoadAllCommands(UTIL.SelectedStartupProduct);
             ProcessFirmwareFiles();
-            // timer2 and TimerAutoStart are already enabled by the designer; setting them here
-            // changes nothing for those two.
+            // The designer leaves the timers disabled; they are started here.
             timer1.Enabled = true;
             timer2.Enabled = true;
             TimerAutoStart.Enabled = true;
@@ -332,7 +331,7 @@ namespace PriteNo
             buttonExpert.Text = (boolExpertMode ? "In Expert\nPush to Basic " : "In Basic\nPushTo Expert");
 
             // Only top-level controls whose Tag contains "expert" are shown or hidden with the
-            // mode; controls with an empty Tag, such as ButtonLoadCommands, keep their own
+            // mode; controls with an empty Tag, such as ButtonExit, keep their own
             // visibility here.
             foreach (Control cTmp in this.Controls)
             {
