@@ -85,8 +85,8 @@ namespace Output
                 }
                 else
                 {
-                    cLog.OutputRecursionAndFileSystemSafeMessages(s);
-                    cLog.OutputRecursionAndFileSystemSafeMessages(sFXN + System.Environment.NewLine + UTIL.GetErrorString(e));
+                    cLog?.OutputRecursionAndFileSystemSafeMessages(s);
+                    cLog?.OutputRecursionAndFileSystemSafeMessages(sFXN + System.Environment.NewLine + UTIL.GetErrorString(e));
                 }
             }
             return bRetVal;
@@ -134,8 +134,8 @@ namespace Output
                 }
                 else
                 {
-                    cLog.OutputRecursionAndFileSystemSafeMessages(" ... Logging array of strings ... ");
-                    cLog.OutputRecursionAndFileSystemSafeMessages(sFXN + "\n" + UTIL.GetErrorString(e));
+                    cLog?.OutputRecursionAndFileSystemSafeMessages(" ... Logging array of strings ... ");
+                    cLog?.OutputRecursionAndFileSystemSafeMessages(sFXN + "\n" + UTIL.GetErrorString(e));
                 }
             }
             return bRetVal;
@@ -153,7 +153,7 @@ namespace Output
                     cLog.Out(sFXN + " Error: Unable to write to <Empty> ..", eLogInfoType.MESSAGE);
                     return;
                 }
-                StreamWriter w = new StreamWriter(sFile, true);
+                using StreamWriter w = new StreamWriter(sFile, true);
                 foreach (string s in sa)
                 {
                     w.WriteLine(s);
@@ -173,8 +173,8 @@ namespace Output
                 }
                 else
                 {
-                    cLog.OutputRecursionAndFileSystemSafeMessages(sMessage);
-                    cLog.OutputRecursionAndFileSystemSafeMessages(sFXN + "\n" + UTIL.GetErrorString(e));
+                    cLog?.OutputRecursionAndFileSystemSafeMessages(sMessage);
+                    cLog?.OutputRecursionAndFileSystemSafeMessages(sFXN + "\n" + UTIL.GetErrorString(e));
                 }
             }
         }
@@ -189,7 +189,7 @@ namespace Output
                     cLog.Out(sFXN + " Error: Unable to write to <Empty> ..", eLogInfoType.MESSAGE);
                     return;
                 }
-                StreamWriter w = new StreamWriter(sFile, true);
+                using StreamWriter w = new StreamWriter(sFile, true);
                 w.WriteLine(sOut);
                 w.Flush();
                 w.Close();
@@ -205,8 +205,8 @@ namespace Output
                 }
                 else
                 {
-                    cLog.OutputRecursionAndFileSystemSafeMessages(sMessage);
-                    cLog.OutputRecursionAndFileSystemSafeMessages(sFXN + "\n" + UTIL.GetErrorString(e));
+                    cLog?.OutputRecursionAndFileSystemSafeMessages(sMessage);
+                    cLog?.OutputRecursionAndFileSystemSafeMessages(sFXN + "\n" + UTIL.GetErrorString(e));
                 }
             }
         }

@@ -76,5 +76,26 @@ namespace PriteNo.Tests
             Assert.Equal(new[] { "first", "second", "third" }, File.ReadAllLines(sFile));
             Assert.Equal(iBefore + 1, Directory.GetFiles(INI.UserDocumentsAppFolder, "PriteNo.*.log").Length);
         }
+
+        [Fact]
+        public void FileWritesThatFailWithNoLog_ReturnFalse_AndThrowNothing()
+        {
+            string sMissing = Path.Combine(INI.UserDocumentsAppFolder, "NoSuchFolder", "out.txt");
+            LOGFILE.AppendStringToFile("text", sMissing, null);
+            LOGFILE.AppendStringArrayToFile(new[] { "text" }, sMissing, null);
+
+            string sFile = INI.GetApplicationLogFilePath();
+            File.Delete(sFile);
+            Directory.CreateDirectory(sFile);
+            try
+            {
+                Assert.False(LOGFILE.WriteToLogFile("text", null));
+                Assert.False(LOGFILE.WriteToLogFile(new[] { "text" }, null));
+            }
+            finally
+            {
+                Directory.Delete(sFile);
+            }
+        }
     }
 }
