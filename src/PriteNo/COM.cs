@@ -153,9 +153,9 @@ namespace PriteNo {
                 {
                     string[] PortNames = SerialPort.GetPortNames();
                     var ports = ms.Get().Cast<ManagementBaseObject>().ToList().Select(p => p["Caption"].ToString());
-                    // Substring matching means "COM1" also matches a caption containing "(COM10)".
+                    // The port is matched with its parentheses, so "COM1" does not match "(COM10)".
                     // If no caption matches, the entry ends in ": " with nothing after it.
-                    asPorts = PortNames.Select(n => n + ": " + ports.FirstOrDefault(s => s.Contains(n))).ToList();
+                    asPorts = PortNames.Select(n => n + ": " + ports.FirstOrDefault(s => s.Contains("(" + n + ")"))).ToList();
                     if (boolOutput)
                     {
                         cLogger.Out("VALID COM PORTS:");
@@ -495,7 +495,10 @@ namespace PriteNo {
 
                             // Cleared before each write so bytes from an earlier attempt cannot
                             // complete this one.
-                            baBuffer1 = new byte[0];
+                            lock (SerialPort_Locker)
+                            {
+                                baBuffer1 = new byte[0];
+                            }
                             sp.Write(baToTransmit, 0, baToTransmit.Length);
 
                             //Timeout
@@ -525,8 +528,11 @@ namespace PriteNo {
                             {
                                 boolReturn = true;
 
-                                baResponse = new byte[baBuffer1.Length];
-                                baBuffer1.CopyTo(baResponse, 0);
+                                lock (SerialPort_Locker)
+                                {
+                                    baResponse = new byte[baBuffer1.Length];
+                                    baBuffer1.CopyTo(baResponse, 0);
+                                }
                                 break;
                             }
                             else
@@ -760,36 +766,39 @@ namespace PriteNo {
         public static void serialPort1_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
 
-            try
+            lock (SerialPort_Locker)
             {
-                int iBytesToRead = ThisSerialPort.BytesToRead;
-                byte[] baIn = new byte[iBytesToRead];
-                ThisSerialPort.Read(baIn, 0, iBytesToRead);
-
-                if (baBuffer1.Length > 0)
+                try
                 {
+                    int iBytesToRead = ThisSerialPort.BytesToRead;
+                    byte[] baIn = new byte[iBytesToRead];
+                    ThisSerialPort.Read(baIn, 0, iBytesToRead);
 
-                    byte[] bab = new byte[baBuffer1.Length];
-                    baBuffer1.CopyTo(bab, 0);
+                    if (baBuffer1.Length > 0)
+                    {
 
-                    baBuffer1 = UTIL.ByteArrayConcatenate(bab, baIn);
+                        byte[] bab = new byte[baBuffer1.Length];
+                        baBuffer1.CopyTo(bab, 0);
+
+                        baBuffer1 = UTIL.ByteArrayConcatenate(bab, baIn);
+
+                    }
+                    else
+                    {
+                        baBuffer1 = new byte[iBytesToRead];
+                        baIn.CopyTo(baBuffer1, 0);
+                    }
+
+                    if (baBuffer1.Length > ThisSerialPort.ReadBufferSize)
+                    {
+                        baBuffer1 = new byte[0];
+                    }
+
 
                 }
-                else
+                catch (Exception)
                 {
-                    baBuffer1 = new byte[iBytesToRead];
-                    baIn.CopyTo(baBuffer1, 0);
                 }
-
-                if (baBuffer1.Length > ThisSerialPort.ReadBufferSize)
-                {
-                    baBuffer1 = new byte[0];
-                }
-
-
-            }
-            catch (Exception)
-            {
             }
         }
 

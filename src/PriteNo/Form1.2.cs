@@ -93,7 +93,10 @@ namespace PriteNo
                                 }
 
                                 //SEND COMMAND
-                                baBuffer1 = new byte[0];
+                                lock (SerialPort_Locker)
+                                {
+                                    baBuffer1 = new byte[0];
+                                }
 					
                                 //READ BYTE ARRAY
                                 int ilRespDelay = 0;
@@ -207,14 +210,15 @@ namespace PriteNo
                             if (boolReceived)
                             {
                                 boolReturn = true;
-                                baResponse = new byte[baBuffer1.Length];
-                                baBuffer1.CopyTo(baResponse, 0);
+                                lock (SerialPort_Locker)
+                                {
+                                    baResponse = new byte[baBuffer1.Length];
+                                    baBuffer1.CopyTo(baResponse, 0);
+                                }
 
                                 cLogger.OutAndClear(ref lsOut);
 
-                                // Milliseconds is only the millisecond part of the span; a 1.25 s
-                                // response is shown as "250 ms".
-                                string sResponseTime = dtSecondTimeoutCheck.Subtract(dtStartTime).Milliseconds.ToString() + " ms";
+                                string sResponseTime = ((int)dtSecondTimeoutCheck.Subtract(dtStartTime).TotalMilliseconds).ToString() + " ms";
                                 lsOut.Add(UTIL.PadLead("Response Time") + sResponseTime);
                                 lsOut.Add(UTIL.PadLead("TX " + baTransmit.Length.ToString() + " BYTES") + UTIL.ByteArrayToHexForDisplay(baTransmit));
                                 lsOut.Add(UTIL.PadLead("RX " + baBuffer1.Length.ToString() + " BYTES") + UTIL.ByteArrayToHexForDisplay(baBuffer1));
@@ -881,7 +885,7 @@ namespace PriteNo
             lsOut.Add("Searching for Console Output from " + cFirmware.BatchConsoleOutputRedirectFile);
             cLogger.OutAndClear(ref lsOut);
             // The search is given the lower-cased text.
-            bool boolSuccess = UTIL.SearchTextFileForString(cFirmware.BatchConsoleOutputRedirectFile, sSearchString.ToLower(), cLogger, ref lsOut);
+            bool boolSuccess = UTIL.SearchTextFileForString(cFirmware.BatchConsoleOutputRedirectFile, sSearchString.ToLower(), cLogger, ref lsTextOut);
             //poulate batch console redirect text
 
             cFirmware.BatchConsoleOutputRedirectText = UTIL.CopyListWithoutReference(lsTextOut);

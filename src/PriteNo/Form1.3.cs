@@ -812,9 +812,9 @@ namespace PriteNo
                                     }
                                 }
 
-                                // The count passes 3 only when all four tries failed, so one error
-                                // is recorded per setting that could never be written.
-                                if (iWriteTryCount > 3)
+                                // One error is recorded per setting that none of the four tries
+                                // could write.
+                                if (boolLockDownTries)
                                 {
                                     iErrorCount++;
                                 }
@@ -898,6 +898,7 @@ namespace PriteNo
                 if (!TestComPorts(ref msLastPort, ref msLastVersion, ref lsOut))
                 {
                     lsOut.Add(METHOD_NAME + ", Unable to detect device..");
+                    iErrorCount++;
                     return iErrorCount == 0;
                 }
 
@@ -919,6 +920,7 @@ namespace PriteNo
                     mbCancelExecuted)
                 {
                     lsOut.Add(METHOD_NAME + " ERROR!  Operator chose to cancel..");
+                    iErrorCount++;
                     return iErrorCount == 0;
                 }
                 // Get Versions
@@ -1008,6 +1010,7 @@ namespace PriteNo
             catch (Exception ex)
             {
                 string TEMP = "Error Confirming AG/EX/iMAG Transmitter/Sensor Firmware Versions: ";
+                iErrorCount++;
 
                 cLogger.OutError(
                     METHOD_NAME,
@@ -1049,6 +1052,7 @@ namespace PriteNo
                 if (!TestComPorts(ref msLastPort, ref msLastVersion, ref lsOut))
                 {
                     lsOut.Add(METHOD_NAME + ", Unable to detect device..");
+                    iErrorCount++;
                     return iErrorCount == 0;
                 }
 
@@ -1070,6 +1074,7 @@ namespace PriteNo
                     mbCancelExecuted)
                 {
                     lsOut.Add(METHOD_NAME + " ERROR!  Operator chose to cancel..");
+                    iErrorCount++;
                     return iErrorCount == 0;
                 }
 
@@ -1155,6 +1160,7 @@ namespace PriteNo
             catch (Exception ex)
             {
                 string TEMP = "Error Confirming Transmitter/Sensor Firmware Versions: ";
+                iErrorCount++;
 
                 cLogger.OutError(
                     METHOD_NAME,

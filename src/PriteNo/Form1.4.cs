@@ -615,7 +615,6 @@ namespace PriteNo
                             {
                                 lsOut.Add("Skipping Export of Non-readable Fn: " + aCommand.Name);
                             } //End of IF verbose logging is desired
-                            lsData.Add(sSettings);
                             cLogger.OutAndClear(ref lsOut);
                         }
                         else
@@ -1019,11 +1018,12 @@ namespace PriteNo
                                             if (MessageBox.Show(strMessage, Globals.MessageBoxTitleStartBlock + strCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No)
                                             {
                                                 lsOut.Add("Operator Chose NO, Cancelling..");
+                                                bValid = false;
                                                 // Choosing No adds to the out-of-range count, which
                                                 // alone makes the whole verification return false.
                                                 iSettingsOutOfRange += 1;
                                                 sSettingsOutOfRange += "Setting '" + entry.Key + "' Value: " + entry.Value[0] +
-                                                " (Command: " + entry.Value[1] + ")\n" + stringMessageOut + "\n";
+                                                " (Command: " + entry.Value[1] + ")\n" + stringMessageOutSub + "\n";
                                             }
                                             else
                                             {
@@ -1044,8 +1044,8 @@ namespace PriteNo
                                 }
                             }
                         }
-                        // bValid is set before the prompt, so an entry the operator rejects is
-                        // counted both as valid and as out of range.
+                        // An entry the operator rejects is counted as out of range only, not
+                        // as valid.
                         if (bValid)
                         {
                             iSettingsGood += 1;

@@ -302,7 +302,7 @@ namespace PriteNo
                             // A command that was skipped as non-writable, not implemented or a
                             // test command never enters the loop. Its counter stays 0, so it is
                             // counted in intLoadedOK.
-                            if (intRetryCounter > 3)
+                            if (intRetryCounter > 3 && boolRetryWrite)
                                 intLoadedError++;
                             else
                                 intLoadedOK++;
@@ -716,7 +716,7 @@ namespace PriteNo
                                 }
                             }
 
-                            if (intRetryCounter > 3)
+                            if (intRetryCounter > 3 && boolRetryWrite)
                                 intLoadedError++;
                             else
                                 intLoadedOK++;

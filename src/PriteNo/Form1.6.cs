@@ -623,7 +623,7 @@ namespace PriteNo
                 {
                     lsOut.Add("Writing " + stringSetting);
                 }
-                if (WriteSetting_OuterFunction(stringSetting, stringValue, ref lsOut, msLastPort, true) != WriteSettingResult.Success)
+                if (WriteSetting_OuterFunction(stringSetting, stringValue, ref lsOut, "", true) != WriteSettingResult.Success)
                 {
                     lsOut.Add("Unable to Write " + stringSetting);
 
@@ -890,8 +890,8 @@ namespace PriteNo
                 try
                 {
 
-                    // Set before sending; only the non-OK status branches below set it back to
-                    // false.
+                    // Set before sending; a failed send, an exception and the non-OK status
+                    // branches below set it back to false.
                     boolReturn = true;
 
                     byte[] iBytesIn = new byte[0];
@@ -900,6 +900,7 @@ namespace PriteNo
                     if (SendCommand(ref SCmdObject, cCmd, "", stringMethod, ref iBytesIn, ref iBytesOut, boolForVerifyHeaderOnly, ref lsOut) == false)
                     {
                         lsOut.Add(UTIL.PadLead(SCmdObject.sAction + " " + SCmdObject.sSetting + " failed") + SCmdObject.sPort + ", " + SCmdObject.sCommand);
+                        boolReturn = false;
 
                         // Captured before TestComPorts overwrites msLastVersion by ref, so a
                         // firmware change can be detected.
@@ -987,6 +988,7 @@ namespace PriteNo
                 catch (Exception ex)
                 {
                     string stringError = "Error Sending Command to Read " + cCmd.Name;
+                    boolReturn = false;
                     cLogger.OutError(stringMethod, stringError, ex, false, eLogInfoType.ERROR, new clsLogLevel(eLogInfoOutput.FILE_ONLY, eLogInfoOutput.BOTH_FILE_AND_SCREEN, eLogInfoOutput.BOTH_FILE_AND_SCREEN));
                 }
                 break;

@@ -121,10 +121,10 @@ namespace PriteNo {
             string stringRx = "";
 
             stringReturn = "";
-            // Status starts as OK and is lowered only by the null and status checks below. A
-            // response of three bytes or fewer, or one that StripCommand rejects, therefore still
-            // comes back OK with an empty stringReturn.
-            eSensorStatus = SensorStatus.OK;
+            // Status starts as UNKNOWN and is OK only once StripCommand accepts the reply; the
+            // null and status checks below can still lower it. A response of three bytes or
+            // fewer, or one that StripCommand rejects, therefore comes back UNKNOWN.
+            eSensorStatus = SensorStatus.UNKNOWN;
 
             try {
                 if (ba.Length > 2) {
@@ -153,6 +153,7 @@ namespace PriteNo {
                         string stringCommand, stringStatus, stringResponse;
                         //Get a string representation of the transmitted and received data
                         if (StripCommand(ref cInfo, stringTx, stringRx, cCmd, boolWrite, ref lsOut, out stringCommand, out stringStatus, out stringResponse)) {
+                            eSensorStatus = SensorStatus.OK;
                             bool boolFailedNullTest = false;
                             bool boolFailedComms = false;
                             string stringR = boolWrite ? "Write" : "Read";
@@ -639,9 +640,9 @@ namespace PriteNo {
                             continue;
                         }
 
-                        // The reply is parsed only if the first attempt succeeded. A port that
-                        // answers on its second try is passed over for this pass.
-                        if (aRx.Length != 0 && SearchRetries[intIndex] <= 1) {
+                        // The reply is parsed when the port answered on either of its two
+                        // tries.
+                        if (aRx.Length != 0 && SearchRetries[intIndex] <= 2) {
                             SensorStatus eSensorStatus = SensorStatus.UNKNOWN;
                             stringReturnVersion = "";
                             ParseByteArrayForResponse(ref cInfo, cAny, aRx, aTx, false, ref eSensorStatus, ref stringReturnVersion, ref lsOut);

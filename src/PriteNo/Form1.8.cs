@@ -114,7 +114,7 @@ namespace PriteNo
                     string value = row[1];
 
                     //check for duplicate keys
-                    if (dVersions.ContainsKey(key.ToLower()) || dVersions.ContainsKey(key))
+                    if (dVersions.Keys.Any(k => string.Equals(k, key, StringComparison.OrdinalIgnoreCase)))
                     {
                         ++countError;
 
@@ -143,7 +143,7 @@ namespace PriteNo
 
             if (boolShowVersionList)
             {
-                cLog.Out(UTIL.PadLead("Loaded") + lsaRows.Count.ToString() + " Versions", Output.eLogInfoType.MESSAGE);
+                cLog.Out(UTIL.PadLead("Loaded") + dVersions.Count.ToString() + " Versions", Output.eLogInfoType.MESSAGE);
                 if (countError > 0)
                 {
                     cLog.Out(UTIL.PadLead("Ignored") + countError.ToString() + " Invalid Records, See Errors Above", Output.eLogInfoType.MESSAGE);

@@ -78,6 +78,7 @@ namespace PriteNo
         /// new bytes are appended until the buffer is consumed or reset.
         /// </summary>
         public byte[] baBuffer1 = new byte[0];
+        private readonly object SerialPort_Locker = new object();
 
         public string[] msaPorts = new string[0];
         public string[] saDownloadRates = new string[0];
@@ -560,38 +561,41 @@ namespace PriteNo
         }
         private void serialPort1_DataReceived(object sender, System.IO.Ports.SerialDataReceivedEventArgs e)
         {
-            try
+            lock (SerialPort_Locker)
             {
-                // return a filled array of what has been received
-                int iBytesAvailabe = serialPort1.BytesToRead;
-                byte[] baReceived = new byte[iBytesAvailabe];
+                try
+                {
+                    // return a filled array of what has been received
+                    int iBytesAvailabe = serialPort1.BytesToRead;
+                    byte[] baReceived = new byte[iBytesAvailabe];
 
-                serialPort1.Read(baReceived, 0, iBytesAvailabe);
-                if (baBuffer1.Length != 0)
-                {
-                    // merge previous data in buffer that has not been read in (should not happen, but is protecting data..), with the new stuff...
-                    byte[] baMergeInto = new byte[baBuffer1.Length];
-                    baBuffer1.CopyTo(baMergeInto, 0);
-                    baBuffer1 = new byte[iBytesAvailabe + baBuffer1.Length];
-                    // The old contents are copied aside first because baBuffer1 is replaced; the
-                    // result is the earlier unread bytes followed by the new ones, e.g. 5 held
-                    // plus 3 received gives 8 bytes in arrival order. The allocation on the line
-                    // above is overwritten at once by the concatenated array.
-                    baBuffer1 = UTIL.ByteArrayConcatenate(baMergeInto, baReceived);
+                    serialPort1.Read(baReceived, 0, iBytesAvailabe);
+                    if (baBuffer1.Length != 0)
+                    {
+                        // merge previous data in buffer that has not been read in (should not happen, but is protecting data..), with the new stuff...
+                        byte[] baMergeInto = new byte[baBuffer1.Length];
+                        baBuffer1.CopyTo(baMergeInto, 0);
+                        baBuffer1 = new byte[iBytesAvailabe + baBuffer1.Length];
+                        // The old contents are copied aside first because baBuffer1 is replaced; the
+                        // result is the earlier unread bytes followed by the new ones, e.g. 5 held
+                        // plus 3 received gives 8 bytes in arrival order. The allocation on the line
+                        // above is overwritten at once by the concatenated array.
+                        baBuffer1 = UTIL.ByteArrayConcatenate(baMergeInto, baReceived);
+                    }
+                    else
+                    {
+                        // all there is in the buffer is loaded..
+                        baBuffer1 = new byte[iBytesAvailabe];
+                        baReceived.CopyTo(baBuffer1, 0);
+                    }
+                    // guards against a runaway buffer when the serial port misbehaves
+                    if (baBuffer1.Length > serialPort1.ReadBufferSize)
+                    {
+                        baBuffer1 = new byte[0];
+                    }
                 }
-                else
-                {
-                    // all there is in the buffer is loaded..
-                    baBuffer1 = new byte[iBytesAvailabe];
-                    baReceived.CopyTo(baBuffer1, 0);
-                }
-                // guards against a runaway buffer when the serial port misbehaves
-                if (baBuffer1.Length > serialPort1.ReadBufferSize)
-                {
-                    baBuffer1 = new byte[0];
-                }
+                catch { }
             }
-            catch { }
 
 
         }
