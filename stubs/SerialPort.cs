@@ -116,6 +116,13 @@ namespace System.IO.Ports
             if (sRequest.Length < 2 || sRequest[0] != '\x02' || sRequest[sRequest.Length - 1] != '\x03') { return null; }
             string sPayload = sRequest.Substring(1, sRequest.Length - 2);
             var dState = ReadState(sFile);
+            // mute=N: the device misses its next N requests, as one still starting up does.
+            if (dState.ContainsKey("mute") && int.Parse(dState["mute"]) > 0)
+            {
+                dState["mute"] = (int.Parse(dState["mute"]) - 1).ToString();
+                File.WriteAllLines(sFile, dState.Select(kv => kv.Key + "=" + kv.Value));
+                return null;
+            }
             string sTable = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Commands_" + dState["product"] + ".txt");
             // Rows: name, read command, write command, ... type (column 15)
             var lRows = File.ReadAllLines(sTable).Where(l => !l.StartsWith("#")).Select(l => l.Split(',')).Where(a => a.Length > 14).ToList();

@@ -44,6 +44,14 @@ namespace PriteNo.Tests
             Assert.Contains("Device found on COM3, Version: CP-14276_04.09", Program1.LogSince(f, lStart));
             ListBox lb = Program1.Get<ListBox>(f, "listOutput");
             Assert.True(Program1.Pump(() => lb.Items.Cast<string>().Any(s => s.Contains("Device found on COM3")), 5));
+
+            File.AppendAllText(asDevices[0], "\nmute=3");
+            lStart = Program1.LogLength();
+            using (new Program1.Answers("Cancel"))
+            {
+                Program1.Click(f, "buttonTestComms");
+            }
+            Assert.Contains("Device found on COM3", Program1.LogSince(f, lStart));
         }
 
         [Fact]
@@ -55,6 +63,12 @@ namespace PriteNo.Tests
             Assert.Contains("Unrecognized Or Invalid Command: nosuch", Type("nosuch?"));
             Assert.Contains("Value is out of range: Value=20000", Type("q1=20000"));
             Assert.Equal("20", Devices.Value(asDevices[0], "q1"));
+
+            Devices.Use();
+            using (new Program1.Answers("Cancel"))
+            {
+                Assert.Contains("Unable to read q1, cannot continue", Type("q1?"));
+            }
         }
 
         [Fact]

@@ -62,7 +62,7 @@ namespace PriteNo.Tests
         }
 
         [Fact]
-        public void ParseByteArrayForResponse_TrimsTrailingNuls_AndFailsOnBadSensorStatusOrNuls()
+        public void ParseByteArrayForResponse_TrimsTrailingNuls_AndFailsOnBadSensorStatusNulsOrUnreadableReplies()
         {
             var cSerial = new clsCommand { Name = "serial.lower", ReadCommand = "5A0" };
             Assert.Equal("250904837", Parse(cSerial, "\u00025A01250904837\u0003\0\0", out Form1.SensorStatus eStatus));
@@ -73,6 +73,10 @@ namespace PriteNo.Tests
             Assert.Equal(Form1.SensorStatus.COMMS_FAILURE, eStatus);
             Assert.Equal("CP\0", Parse(new clsCommand { Name = "version.lower", ReadCommand = "F81" }, "\u0002F811CP\0\u0003", out eStatus));
             Assert.Equal(Form1.SensorStatus.OK, eStatus);
+            Parse(new clsCommand { Name = "q1", ReadCommand = "210" }, "\u000221\u0003", out eStatus);
+            Assert.Equal(Form1.SensorStatus.UNKNOWN, eStatus);
+            Parse(new clsCommand { Name = "lcd", ReadCommand = "3E0" }, "\u00023E21\u0003", out eStatus);
+            Assert.Equal(Form1.SensorStatus.UNKNOWN, eStatus);
         }
 
         [Fact]

@@ -68,6 +68,19 @@ namespace PriteNo.Tests
         }
 
         [Fact]
+        public void TheTransmitterAndSensorChecks_FailWhenTheDeviceIsGone()
+        {
+            Form1 f = OpenAGWithNewerFirmware(out _);
+            Devices.Use();
+            using (new Program1.Answers("Cancel"))
+            {
+                Assert.False(f.ConfirmTransmitterUpgradeMinimumFirmwareVersion(out _));
+                Assert.False(f.ConfirmSensorStatus(out _));
+            }
+            Program1.Close(f);
+        }
+
+        [Fact]
         public void Cancel_EndsTheRun_AndLeavesTheFormUsable()
         {
             Form1 f = OpenAGWithNewerFirmware(out _);
