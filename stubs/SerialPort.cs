@@ -107,6 +107,11 @@ namespace System.IO.Ports
             return d;
         }
 
+        private static void WriteState(string sFile, Dictionary<string, string> dState)
+        {
+            File.WriteAllLines(sFile, dState.Select(kv => kv.Key + "=" + kv.Value));
+        }
+
         /// <summary>
         /// Computes the reply frame to one request frame, or null for a request the device does not
         /// understand.
@@ -117,10 +122,11 @@ namespace System.IO.Ports
             string sPayload = sRequest.Substring(1, sRequest.Length - 2);
             var dState = ReadState(sFile);
             // mute=N: the device misses its next N requests, as one still starting up does.
-            if (dState.ContainsKey("mute") && int.Parse(dState["mute"]) > 0)
+            int iMute = dState.ContainsKey("mute") ? int.Parse(dState["mute"]) : 0;
+            if (iMute > 0)
             {
-                dState["mute"] = (int.Parse(dState["mute"]) - 1).ToString();
-                File.WriteAllLines(sFile, dState.Select(kv => kv.Key + "=" + kv.Value));
+                dState["mute"] = (iMute - 1).ToString();
+                WriteState(sFile, dState);
                 return null;
             }
             string sTable = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Commands_" + dState["product"] + ".txt");
@@ -146,7 +152,7 @@ namespace System.IO.Ports
                 if (!aWrite[14].ToLower().Contains("x"))
                 {
                     dState[sName] = sParameter;
-                    File.WriteAllLines(sFile, dState.Select(kv => kv.Key + "=" + kv.Value));
+                    WriteState(sFile, dState);
                 }
                 if (sName == "pdamp" || sName == "fullpdamp") { sReply = sPayload; }
                 else if (sName == "config" || sName == "hz.cycle" || sName == "tunit" || sName == "lcd") { sReply = sPayload + "1"; }

@@ -642,7 +642,7 @@ namespace PriteNo {
 
                         // The reply is parsed when the port answered on either of its two
                         // tries.
-                        if (aRx.Length != 0 && SearchRetries[intIndex] <= 2) {
+                        if (aRx.Length != 0) {
                             SensorStatus eSensorStatus = SensorStatus.UNKNOWN;
                             stringReturnVersion = "";
                             ParseByteArrayForResponse(ref cInfo, cAny, aRx, aTx, false, ref eSensorStatus, ref stringReturnVersion, ref lsOut);
