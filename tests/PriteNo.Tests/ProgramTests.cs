@@ -108,7 +108,7 @@ namespace PriteNo.Tests
             {
                 try
                 {
-                    Program1.Pump(() => { try { new framework::System.Net.Sockets.TcpClient("127.0.0.1", iPort).Close(); return true; } catch { return false; } }, 10);
+                    Form1Driver.Pump(() => { try { new framework::System.Net.Sockets.TcpClient("127.0.0.1", iPort).Close(); return true; } catch { return false; } }, 10);
                     a();
                 }
                 finally
@@ -122,14 +122,14 @@ namespace PriteNo.Tests
         [Fact]
         public void AnOfferedUpdate_IsInstalledInsteadOfShowingTheMenu()
         {
-            string sInstalled = Program1.Record("msiexec.exe");
+            string sInstalled = Form1Driver.Record("msiexec.exe");
             List<string> lsSeen = null;
-            Serve(Path.Combine(Program1.StubsFolder, "update-server"), () => lsSeen = RunProgram("COM3", "buttonAGTransmitter", 1));
+            Serve(Path.Combine(Form1Driver.StubsFolder, "update-server"), () => lsSeen = RunProgram("COM3", "buttonAGTransmitter", 1));
 
             Assert.Equal(new[] { "update: Current Version: " + UTIL.GetAppVersionString() + ", New Version: 1.0.1.0" }, lsSeen);
             string sInstaller = INI.UserDocumentsAppFolder + "PriteNoSetup.msi";
-            Assert.Equal(File.ReadAllText(Path.Combine(Program1.StubsFolder, "update-server", "PriteNo", "PriteNoSetup.msi")), File.ReadAllText(sInstaller));
-            Assert.True(Program1.Pump(() => File.ReadAllText(sInstalled).Trim() == sInstaller, 10));
+            Assert.Equal(File.ReadAllText(Path.Combine(Form1Driver.StubsFolder, "update-server", "PriteNo", "PriteNoSetup.msi")), File.ReadAllText(sInstaller));
+            Assert.True(Form1Driver.Pump(() => File.ReadAllText(sInstalled).Trim() == sInstaller, 10));
         }
 
         [Fact]

@@ -9,7 +9,7 @@ using Xunit;
 namespace PriteNo.Tests
 {
     /// <summary>
-    /// The rules the jobs rest on: reply layouts, value ranges, comparisons, the TUNIT mapping, the
+    /// The rules the upgrade and the manual operations rest on: reply layouts, value ranges, comparisons, the TUNIT mapping, the
     /// settings file import and the settings comparison.
     /// </summary>
     public class RulesTests : IDisposable
@@ -20,12 +20,12 @@ namespace PriteNo.Tests
         public RulesTests()
         {
             Devices.Use(Devices.AG("COM3"));
-            f = Program1.Open(ProductSelected.AG_TRANSMITTER_ONLY, "COM3");
+            f = Form1Driver.Open(ProductSelected.AG_TRANSMITTER_ONLY, "COM3");
         }
 
         public void Dispose()
         {
-            Program1.Close(f);
+            Form1Driver.Close(f);
         }
 
         private string[] Strip(clsCommand cCmd, string sTx, string sRx, bool boolWrite, bool boolOK = true)
@@ -148,7 +148,7 @@ namespace PriteNo.Tests
 
             Type("version.upper,CP-14276_03.6A,F91\nq1,12.5,210\n", sFinal);
             Assert.False(f.ConfirmSettings(sOriginal, sFinal, ref lsOut, out _));
-            Program1.Get<Label>(f, "labelVersionNew").Text = "CP-14276_03.6A";
+            Form1Driver.Get<Label>(f, "labelVersionNew").Text = "CP-14276_03.6A";
             Assert.True(f.ConfirmSettings(sOriginal, sFinal, ref lsOut, out _));
         }
 

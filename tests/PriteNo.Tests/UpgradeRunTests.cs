@@ -11,41 +11,41 @@ namespace PriteNo.Tests
         private static Form1 OpenAGWithNewerFirmware(out string[] asDevices)
         {
             asDevices = Devices.Use(Devices.AG("COM3", "CP-14276_04.09"));
-            Program1.Firmware("CP-14276_04.11.hex");
-            return Program1.Open(ProductSelected.AG_TRANSMITTER_ONLY, "COM3");
+            Form1Driver.Firmware("CP-14276_04.11.hex");
+            return Form1Driver.Open(ProductSelected.AG_TRANSMITTER_ONLY, "COM3");
         }
 
         [Fact]
         public void AGRun_BurnsTheNewestFirmware_AndRestoresTheSettings()
         {
             string[] asDevices = Devices.Use(Devices.AG("COM3", "CP-14276_04.09"));
-            Program1.Firmware("CP-14276_04.11.hex");
-            Form1 f = Program1.Open(ProductSelected.AG_TRANSMITTER_ONLY, "COM3", boolAutoStart: true);
+            Form1Driver.Firmware("CP-14276_04.11.hex");
+            Form1 f = Form1Driver.Open(ProductSelected.AG_TRANSMITTER_ONLY, "COM3", boolAutoStart: true);
 
-            Assert.True(Program1.Pump(() => f.meState != ProgramState.WAITING, 10));
-            Assert.True(Program1.Pump(() => f.meState == ProgramState.WAITING, 120));
+            Assert.True(Form1Driver.Pump(() => f.meState != ProgramState.WAITING, 10));
+            Assert.True(Form1Driver.Pump(() => f.meState == ProgramState.WAITING, 120));
 
-            Assert.Equal("SUCCESS", Program1.Get<Label>(f, "labelResult").Text);
+            Assert.Equal("SUCCESS", Form1Driver.Get<Label>(f, "labelResult").Text);
             Assert.Equal("CP-14276_04.11", Devices.Value(asDevices[0], "firmware"));
             Assert.Equal("12.5", Devices.Value(asDevices[0], "q1"));
-            Assert.True(Program1.Get<Button>(f, "ButtonUpdateTransmitter").Enabled);
-            Program1.Close(f);
+            Assert.True(Form1Driver.Get<Button>(f, "ButtonUpdateTransmitter").Enabled);
+            Form1Driver.Close(f);
         }
     
         [Fact]
         public void FTRun_BurnsThroughTheIPEProgrammer()
         {
             string[] asDevices = Devices.Use(Devices.FT("COM4", "CP-14119_40.22"));
-            Program1.Firmware("CP-14119_40.23.hex");
-            Form1 f = Program1.Open(ProductSelected.FT_ONLY, "COM4");
+            Form1Driver.Firmware("CP-14119_40.23.hex");
+            Form1 f = Form1Driver.Open(ProductSelected.FT_ONLY, "COM4");
 
-            Program1.Click(f, "ButtonUpdateFT");
-            Assert.True(Program1.Pump(() => f.meState == ProgramState.WAITING, 120));
+            Form1Driver.Click(f, "ButtonUpdateFT");
+            Assert.True(Form1Driver.Pump(() => f.meState == ProgramState.WAITING, 120));
 
-            Assert.Equal("SUCCESS", Program1.Get<Label>(f, "labelResult").Text);
+            Assert.Equal("SUCCESS", Form1Driver.Get<Label>(f, "labelResult").Text);
             Assert.Equal("CP-14119_40.23", Devices.Value(asDevices[0], "firmware"));
             Assert.Equal("1", Devices.Value(asDevices[0], "lcd"));
-            Program1.Close(f);
+            Form1Driver.Close(f);
         }
 
         [Fact]
@@ -58,13 +58,13 @@ namespace PriteNo.Tests
             INI.WriteINIValue("Programmer", "STLinkFolder", sFailing, INI.GetApplicationIniFilePath());
             framework::System.Diagnostics.Process.Start("chmod", "+x " + sFailing + "ST-LINK_CLI.exe").WaitForExit();
 
-            Program1.Click(f, "ButtonUpdateTransmitter");
-            Assert.True(Program1.Pump(() => f.meState == ProgramState.WAITING, 120));
+            Form1Driver.Click(f, "ButtonUpdateTransmitter");
+            Assert.True(Form1Driver.Pump(() => f.meState == ProgramState.WAITING, 120));
 
-            Assert.Equal("FAILED", Program1.Get<Label>(f, "labelResult").Text);
-            Assert.Equal(System.Drawing.Color.Red, Program1.Get<Label>(f, "label_08_BURN").BackColor);
+            Assert.Equal("FAILED", Form1Driver.Get<Label>(f, "labelResult").Text);
+            Assert.Equal(System.Drawing.Color.Red, Form1Driver.Get<Label>(f, "label_08_BURN").BackColor);
             Assert.Equal("CP-14276_04.09", Devices.Value(asDevices[0], "firmware"));
-            Program1.Close(f);
+            Form1Driver.Close(f);
         }
 
         [Fact]
@@ -72,12 +72,12 @@ namespace PriteNo.Tests
         {
             Form1 f = OpenAGWithNewerFirmware(out _);
             Devices.Use();
-            using (new Program1.Answers("Cancel"))
+            using (new Form1Driver.Answers("Cancel"))
             {
                 Assert.False(f.ConfirmTransmitterUpgradeMinimumFirmwareVersion(out _));
                 Assert.False(f.ConfirmSensorStatus(out _));
             }
-            Program1.Close(f);
+            Form1Driver.Close(f);
         }
 
         [Fact]
@@ -85,17 +85,17 @@ namespace PriteNo.Tests
         {
             Form1 f = OpenAGWithNewerFirmware(out _);
 
-            Program1.Click(f, "ButtonUpdateTransmitter");
-            Assert.True(Program1.Pump(() => f.meState >= ProgramState.ARCHIVE_START, 60));
-            Program1.Get<Button>(f, "buttonCancelBurn").PerformClick();
-            Assert.True(Program1.Pump(() => f.meState == ProgramState.WAITING, 120));
+            Form1Driver.Click(f, "ButtonUpdateTransmitter");
+            Assert.True(Form1Driver.Pump(() => f.meState >= ProgramState.ARCHIVE_START, 60));
+            Form1Driver.Get<Button>(f, "buttonCancelBurn").PerformClick();
+            Assert.True(Form1Driver.Pump(() => f.meState == ProgramState.WAITING, 120));
 
-            Assert.Equal("FAILED", Program1.Get<Label>(f, "labelResult").Text);
-            Assert.True(Program1.Get<Button>(f, "ButtonUpdateTransmitter").Enabled);
-            Program1.Click(f, "ButtonUpdateTransmitter");
-            Assert.True(Program1.Pump(() => f.meState == ProgramState.WAITING, 120));
-            Assert.Equal("SUCCESS", Program1.Get<Label>(f, "labelResult").Text);
-            Program1.Close(f);
+            Assert.Equal("FAILED", Form1Driver.Get<Label>(f, "labelResult").Text);
+            Assert.True(Form1Driver.Get<Button>(f, "ButtonUpdateTransmitter").Enabled);
+            Form1Driver.Click(f, "ButtonUpdateTransmitter");
+            Assert.True(Form1Driver.Pump(() => f.meState == ProgramState.WAITING, 120));
+            Assert.Equal("SUCCESS", Form1Driver.Get<Label>(f, "labelResult").Text);
+            Form1Driver.Close(f);
         }
     
         [Fact]
@@ -103,40 +103,40 @@ namespace PriteNo.Tests
         {
             Form1 f = OpenAGWithNewerFirmware(out _);
 
-            Program1.Click(f, "ButtonUpdateTransmitter");
-            Assert.True(Program1.Pump(() => f.meState >= ProgramState.DETECT_USB_DATA_PORTS, 60));
-            Program1.Get<Button>(f, "buttonPauseUpdate").PerformClick();
-            Program1.Pump(() => false, 2);
+            Form1Driver.Click(f, "ButtonUpdateTransmitter");
+            Assert.True(Form1Driver.Pump(() => f.meState >= ProgramState.DETECT_USB_DATA_PORTS, 60));
+            Form1Driver.Get<Button>(f, "buttonPauseUpdate").PerformClick();
+            Form1Driver.Pump(() => false, 2);
             ProgramState eHeld = f.meState;
-            Program1.Pump(() => false, 1);
+            Form1Driver.Pump(() => false, 1);
             Assert.Equal(eHeld, f.meState);
             Assert.True(eHeld < ProgramState.UPGRADE_COMPLETE);
 
-            Program1.Get<Button>(f, "buttonPauseUpdate").PerformClick();
-            Assert.True(Program1.Pump(() => f.meState == ProgramState.WAITING, 120));
-            Assert.Equal("SUCCESS", Program1.Get<Label>(f, "labelResult").Text);
-            Program1.Close(f);
+            Form1Driver.Get<Button>(f, "buttonPauseUpdate").PerformClick();
+            Assert.True(Form1Driver.Pump(() => f.meState == ProgramState.WAITING, 120));
+            Assert.Equal("SUCCESS", Form1Driver.Get<Label>(f, "labelResult").Text);
+            Form1Driver.Close(f);
         }
 
         [Fact]
         public void RegressionRun_BurnsEachListedOlderFirmware_AndRecordsTheResults()
         {
             string[] asDevices = Devices.Use(Devices.AG("COM3", "CP-14276_04.09"));
-            Program1.Firmware("CP-14276_04.10.hex", "Older Firmware");
+            Form1Driver.Firmware("CP-14276_04.10.hex", "Older Firmware");
             string sFlag = INI.UserDocumentsAppRegressionFolder + "regression_tests_ag.csv";
             Directory.CreateDirectory(INI.UserDocumentsAppRegressionFolder);
             File.WriteAllText(sFlag, "04.10\n");
             try
             {
-                Form1 f = Program1.Open(ProductSelected.AG_TRANSMITTER_ONLY, "COM3", boolAutoStart: true);
+                Form1 f = Form1Driver.Open(ProductSelected.AG_TRANSMITTER_ONLY, "COM3", boolAutoStart: true);
                 string[] asResults = new string[0];
-                Assert.True(Program1.Pump(() => (asResults = Directory.GetFiles(INI.UserDocumentsAppRegressionFolder, "regression_test_results_ag_*.csv")).Length == 1
+                Assert.True(Form1Driver.Pump(() => (asResults = Directory.GetFiles(INI.UserDocumentsAppRegressionFolder, "regression_test_results_ag_*.csv")).Length == 1
                     && File.ReadAllLines(asResults[0]).Length == 2 && f.meState == ProgramState.WAITING, 120));
 
                 Assert.All(File.ReadAllLines(asResults[0]), s => Assert.Contains("New:CP-14276_04.10, Result:True", s));
-                Assert.Equal("REGRESSION", Program1.Get<Label>(f, "label_08_BURN").Text);
+                Assert.Equal("REGRESSION", Form1Driver.Get<Label>(f, "label_08_BURN").Text);
                 Assert.Equal("CP-14276_04.10", Devices.Value(asDevices[0], "firmware"));
-                Program1.Close(f);
+                Form1Driver.Close(f);
             }
             finally
             {

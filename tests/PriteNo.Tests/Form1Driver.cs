@@ -13,7 +13,7 @@ namespace PriteNo.Tests
     /// <summary>
     /// Opens Form1 as Program does after the device menu, and works its controls.
     /// </summary>
-    public static class Program1
+    public static class Form1Driver
     {
         public static readonly string StubsFolder = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "stubs")) + Path.DirectorySeparatorChar;
 
