@@ -14,13 +14,13 @@ namespace Output
         public eLogInfoOutput eMessages { get; set; }
         public eLogInfoOutput eErrors { get; set; }
 
-        public clsLogLevel(eLogInfoOutput t_eOutputLogFile = eLogInfoOutput.FILE_ONLY, 
-                           eLogInfoOutput t_eOutputScrnStatus = eLogInfoOutput.BOTH_FILE_AND_SCREEN,
-                           eLogInfoOutput t_eOutputScrnProdInfo = eLogInfoOutput.BOTH_FILE_AND_SCREEN)
+        public clsLogLevel(eLogInfoOutput eBytesOut = eLogInfoOutput.FILE_ONLY, 
+                           eLogInfoOutput eMessagesOut = eLogInfoOutput.BOTH_FILE_AND_SCREEN,
+                           eLogInfoOutput eErrorsOut = eLogInfoOutput.BOTH_FILE_AND_SCREEN)
         {
-            eBytes = t_eOutputLogFile;
-            eMessages = t_eOutputScrnStatus;
-            eErrors = t_eOutputScrnProdInfo;
+            eBytes = eBytesOut;
+            eMessages = eMessagesOut;
+            eErrors = eErrorsOut;
         }
 
         /// <summary>

@@ -273,9 +273,9 @@ namespace PriteNo
                       true,
                       eLogInfoType.ERROR,
                       new clsLogLevel(
-                       t_eOutputLogFile: eLogInfoOutput.FILE_ONLY,
-                       t_eOutputScrnStatus: eLogInfoOutput.BOTH_FILE_AND_SCREEN,
-                       t_eOutputScrnProdInfo: eLogInfoOutput.BOTH_FILE_AND_SCREEN));
+                       eBytesOut: eLogInfoOutput.FILE_ONLY,
+                       eMessagesOut: eLogInfoOutput.BOTH_FILE_AND_SCREEN,
+                       eErrorsOut: eLogInfoOutput.BOTH_FILE_AND_SCREEN));
             }
             finally
             {
@@ -851,9 +851,9 @@ namespace PriteNo
                     true,
                     eLogInfoType.ERROR,
                     new clsLogLevel(
-                      t_eOutputLogFile: eLogInfoOutput.FILE_ONLY,
-                      t_eOutputScrnStatus: eLogInfoOutput.BOTH_FILE_AND_SCREEN,
-                      t_eOutputScrnProdInfo: eLogInfoOutput.BOTH_FILE_AND_SCREEN));
+                      eBytesOut: eLogInfoOutput.FILE_ONLY,
+                      eMessagesOut: eLogInfoOutput.BOTH_FILE_AND_SCREEN,
+                      eErrorsOut: eLogInfoOutput.BOTH_FILE_AND_SCREEN));
             }
             finally
             {
@@ -1002,9 +1002,9 @@ namespace PriteNo
                         true,
                         eLogInfoType.ERROR,
                         new clsLogLevel(
-                          t_eOutputLogFile: eLogInfoOutput.FILE_ONLY,
-                          t_eOutputScrnStatus: eLogInfoOutput.BOTH_FILE_AND_SCREEN,
-                          t_eOutputScrnProdInfo: eLogInfoOutput.BOTH_FILE_AND_SCREEN));
+                          eBytesOut: eLogInfoOutput.FILE_ONLY,
+                          eMessagesOut: eLogInfoOutput.BOTH_FILE_AND_SCREEN,
+                          eErrorsOut: eLogInfoOutput.BOTH_FILE_AND_SCREEN));
                 }
             }
             catch (Exception ex)
@@ -1019,9 +1019,9 @@ namespace PriteNo
                     true,
                     eLogInfoType.ERROR,
                     new clsLogLevel(
-                      t_eOutputLogFile: eLogInfoOutput.FILE_ONLY,
-                      t_eOutputScrnStatus: eLogInfoOutput.BOTH_FILE_AND_SCREEN,
-                      t_eOutputScrnProdInfo: eLogInfoOutput.BOTH_FILE_AND_SCREEN));
+                      eBytesOut: eLogInfoOutput.FILE_ONLY,
+                      eMessagesOut: eLogInfoOutput.BOTH_FILE_AND_SCREEN,
+                      eErrorsOut: eLogInfoOutput.BOTH_FILE_AND_SCREEN));
             }
             finally
             {
@@ -1152,9 +1152,9 @@ namespace PriteNo
                         true,
                         eLogInfoType.ERROR,
                         new clsLogLevel(
-                          t_eOutputLogFile: eLogInfoOutput.FILE_ONLY,
-                          t_eOutputScrnStatus: eLogInfoOutput.BOTH_FILE_AND_SCREEN,
-                          t_eOutputScrnProdInfo: eLogInfoOutput.BOTH_FILE_AND_SCREEN));
+                          eBytesOut: eLogInfoOutput.FILE_ONLY,
+                          eMessagesOut: eLogInfoOutput.BOTH_FILE_AND_SCREEN,
+                          eErrorsOut: eLogInfoOutput.BOTH_FILE_AND_SCREEN));
                 }
             }
             catch (Exception ex)
@@ -1169,9 +1169,9 @@ namespace PriteNo
                     true,
                     eLogInfoType.ERROR,
                     new clsLogLevel(
-                      t_eOutputLogFile: eLogInfoOutput.FILE_ONLY,
-                      t_eOutputScrnStatus: eLogInfoOutput.BOTH_FILE_AND_SCREEN,
-                      t_eOutputScrnProdInfo: eLogInfoOutput.BOTH_FILE_AND_SCREEN));
+                      eBytesOut: eLogInfoOutput.FILE_ONLY,
+                      eMessagesOut: eLogInfoOutput.BOTH_FILE_AND_SCREEN,
+                      eErrorsOut: eLogInfoOutput.BOTH_FILE_AND_SCREEN));
             }
             finally
             {
@@ -1347,9 +1347,9 @@ namespace PriteNo
                     true,
                     eLogInfoType.ERROR,
                     new clsLogLevel(
-                      t_eOutputLogFile: eLogInfoOutput.FILE_ONLY,
-                      t_eOutputScrnStatus: eLogInfoOutput.BOTH_FILE_AND_SCREEN,
-                      t_eOutputScrnProdInfo: eLogInfoOutput.BOTH_FILE_AND_SCREEN));
+                      eBytesOut: eLogInfoOutput.FILE_ONLY,
+                      eMessagesOut: eLogInfoOutput.BOTH_FILE_AND_SCREEN,
+                      eErrorsOut: eLogInfoOutput.BOTH_FILE_AND_SCREEN));
             }
             finally
             {

@@ -23,8 +23,8 @@ namespace PriteNo.Tests
             Log cLog = NewLog(out ListBox lb);
             cLog.Out("message\0text");
             cLog.Out("02 46", eLogInfoType.BYTES);
-            cLog.Out("screen only", eLogInfoType.ERROR, new clsLogLevel(t_eOutputScrnProdInfo: eLogInfoOutput.SCREEN_ONLY));
-            cLog.Out("nowhere", eLogInfoType.MESSAGE, new clsLogLevel(t_eOutputScrnStatus: eLogInfoOutput.NONE));
+            cLog.Out("screen only", eLogInfoType.ERROR, new clsLogLevel(eErrorsOut: eLogInfoOutput.SCREEN_ONLY));
+            cLog.Out("nowhere", eLogInfoType.MESSAGE, new clsLogLevel(eMessagesOut: eLogInfoOutput.NONE));
 
             Assert.Equal(new[] { "message-text", "screen only" }, cLog.ConsoleListFull);
             Assert.Equal(2, cLog.LogListFull.Count);
