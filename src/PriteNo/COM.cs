@@ -1,5 +1,3 @@
-using IOPort = System.IO.Ports.SerialPort;
-
 using System.IO.Ports;
 using System.Management;
 
@@ -25,7 +23,7 @@ namespace PriteNo {
         /// The DataReceived handler reads from this port, not from its sender, so this must be the
         /// same object passed to SendCommandFast or no reply will ever be collected.
         /// </summary>
-        public static IOPort ThisSerialPort;
+        public static SerialPort ThisSerialPort;
         private static object SerialPort_Locker = new object();
 
         /// <summary>
@@ -446,11 +444,11 @@ namespace PriteNo {
             string sFunctionName = System.Reflection.MethodBase.GetCurrentMethod().Name;
             bool boolReturn = false;
 
-            string sVortext;
+            string sLogLine;
             string sPort = sp.PortName;
 
 
-            List<string> asVortext = new List<string>();
+            List<string> asLogLines = new List<string>();
             baResponse = new byte[0];
             int iTry = 0;
 
@@ -466,15 +464,15 @@ namespace PriteNo {
                 }
                 else if (!IsCOMPortValid(sPort))
                 {
-                    sVortext = "Port " + sPort + ": INVALID COM PORT!";
-                    asVortext.Add(sVortext);
+                    sLogLine = "Port " + sPort + ": INVALID COM PORT!";
+                    asLogLines.Add(sLogLine);
                 }
                 else
                 {
                     if (sp.IsOpen) // Close COMx if already opened
                     {
-                        sVortext = "Port " + sPort + ": PORT ALREADY OPEN, CLOSING";
-                        asVortext.Add(sVortext);
+                        sLogLine = "Port " + sPort + ": PORT ALREADY OPEN, CLOSING";
+                        asLogLines.Add(sLogLine);
                         // OpenSerialPort would also close it, but closing here lets the reopen be
                         // logged.
                         CloseSerialPort(sp, cLog);
@@ -482,8 +480,8 @@ namespace PriteNo {
 
                     if (!OpenSerialPort(sp, sPort))
                     {
-                        sVortext = "========================================\nPort " + sPort + ": ERROR INITIALIZING COM PORT\n========================================";
-                        asVortext.Add(sVortext);
+                        sLogLine = "========================================\nPort " + sPort + ": ERROR INITIALIZING COM PORT\n========================================";
+                        asLogLines.Add(sLogLine);
                     }
                     else
                     {
@@ -563,8 +561,8 @@ namespace PriteNo {
             catch (Exception e)
             {
                 string sMessage = "Error Sending Command";
-                asVortext.Add(sMessage);
-                asVortext.Add(UTIL.PadLead("Command") + sPort + String.Format(", [GetVersionForProduct:{0}]", TargetProduct));
+                asLogLines.Add(sMessage);
+                asLogLines.Add(UTIL.PadLead("Command") + sPort + String.Format(", [GetVersionForProduct:{0}]", TargetProduct));
 
                 cLog.OutError(sFunctionName, sMessage, e, false, eLogInfoType.ERROR, new clsLogLevel(eLogInfoOutput.FILE_ONLY, eLogInfoOutput.BOTH_FILE_AND_SCREEN, eLogInfoOutput.BOTH_FILE_AND_SCREEN));
 
@@ -593,7 +591,7 @@ namespace PriteNo {
 
             }
 
-            cLog.OutAndClear(ref asVortext);
+            cLog.OutAndClear(ref asLogLines);
             return boolReturn;
 
         }
@@ -710,7 +708,7 @@ namespace PriteNo {
             int iCommandPrefix = 0;
             int iStatusLength = 0;
 
-            List<string> asVortext = new List<string>();
+            List<string> asLogLines = new List<string>();
 
             try
             {
@@ -721,7 +719,7 @@ namespace PriteNo {
 
                 if (stringUnframedResponse.Length < iCommandPrefix + iStatusLength)
                 {
-                    asVortext.Add("NOT ENOUGH CHARACTERS TO PARSE [VERSION]: " + stringUnframedResponse);
+                    asLogLines.Add("NOT ENOUGH CHARACTERS TO PARSE [VERSION]: " + stringUnframedResponse);
                 }
                 else
                 {
@@ -738,9 +736,9 @@ namespace PriteNo {
 
                 if (boolSideBandQ == 1)
                 {
-                    cLog.OutAndClear(ref asVortext);
+                    cLog.OutAndClear(ref asLogLines);
                 }
-                cLog.OutAndClear(ref asVortext);
+                cLog.OutAndClear(ref asLogLines);
 
             }
 
@@ -750,7 +748,7 @@ namespace PriteNo {
                 cLog.OutError(sFunctionName, sMessage, e, false, eLogInfoType.ERROR, new clsLogLevel(eLogInfoOutput.FILE_ONLY, eLogInfoOutput.BOTH_FILE_AND_SCREEN, eLogInfoOutput.BOTH_FILE_AND_SCREEN));
             }
 
-            cLog.OutAndClear(ref asVortext);
+            cLog.OutAndClear(ref asLogLines);
 
             return boolReturn;
 
