@@ -337,10 +337,10 @@ namespace PriteNo
                 UTIL.Wait(1.0d);
 
             }
-            catch (Exception exMySqlDataException)
+            catch (Exception ex)
             {
                 string stringException = "Error Writing Settings from File: " + stringFileToLoad;
-               cLogger.OutError(stringMethod, stringException, exMySqlDataException, true, Output.eLogInfoType.ERROR, new Output.clsLogLevel(Output.eLogInfoOutput.FILE_ONLY, Output.eLogInfoOutput.BOTH_FILE_AND_SCREEN, Output.eLogInfoOutput.BOTH_FILE_AND_SCREEN));
+               cLogger.OutError(stringMethod, stringException, ex, true, Output.eLogInfoType.ERROR, new Output.clsLogLevel(Output.eLogInfoOutput.FILE_ONLY, Output.eLogInfoOutput.BOTH_FILE_AND_SCREEN, Output.eLogInfoOutput.BOTH_FILE_AND_SCREEN));
             }
 
 
@@ -751,10 +751,10 @@ namespace PriteNo
                 UTIL.Wait(1.0d);
 
             }
-            catch (Exception exMySqlDataException)
+            catch (Exception ex)
             {
                 string stringException = "Error Writing Settings from File: " + stringFileToLoad;
-                cLogger.OutError(stringMethod, stringException, exMySqlDataException, true, Output.eLogInfoType.ERROR, new Output.clsLogLevel(Output.eLogInfoOutput.FILE_ONLY, Output.eLogInfoOutput.BOTH_FILE_AND_SCREEN, Output.eLogInfoOutput.BOTH_FILE_AND_SCREEN));
+                cLogger.OutError(stringMethod, stringException, ex, true, Output.eLogInfoType.ERROR, new Output.clsLogLevel(Output.eLogInfoOutput.FILE_ONLY, Output.eLogInfoOutput.BOTH_FILE_AND_SCREEN, Output.eLogInfoOutput.BOTH_FILE_AND_SCREEN));
             }
 
             exitit:
@@ -842,10 +842,10 @@ namespace PriteNo
                 // empty if the read failed first.
                 dictDump = GetDictionaryAfterParsingDumpCSVRows(stringFile, lsaRows, ref lsOut);
             }
-            catch (Exception exMySqlDataException)
+            catch (Exception ex)
             {
                 string stringException = "Error Reading Settings File " + stringFile;
-                cLogger.OutError(stringMethod, stringException, exMySqlDataException, false, Output.eLogInfoType.ERROR, new Output.clsLogLevel(Output.eLogInfoOutput.FILE_ONLY, Output.eLogInfoOutput.BOTH_FILE_AND_SCREEN, Output.eLogInfoOutput.BOTH_FILE_AND_SCREEN));
+                cLogger.OutError(stringMethod, stringException, ex, false, Output.eLogInfoType.ERROR, new Output.clsLogLevel(Output.eLogInfoOutput.FILE_ONLY, Output.eLogInfoOutput.BOTH_FILE_AND_SCREEN, Output.eLogInfoOutput.BOTH_FILE_AND_SCREEN));
             }
 
             // Success means at least one setting was imported. An empty file, or one whose rows
@@ -932,14 +932,14 @@ namespace PriteNo
 
 
             }
-            catch (Exception exMySqlDataException)
+            catch (Exception ex)
             {
                 // On an exception, the rows parsed before the failing one stay in dRtn and are
                 // returned.
                 string stringException = "";
                 cLogger.Out(UTIL.PadLead("Reading") + stringFile, eLogInfoType.MESSAGE, null );
                 cLogger.Out(UTIL.PadLead("Parsing") + stringLine, eLogInfoType.MESSAGE, null);
-                cLogger.OutError(stringMethod, stringException, exMySqlDataException, false, Output.eLogInfoType.ERROR, new Output.clsLogLevel(Output.eLogInfoOutput.FILE_ONLY, Output.eLogInfoOutput.BOTH_FILE_AND_SCREEN, Output.eLogInfoOutput.BOTH_FILE_AND_SCREEN));
+                cLogger.OutError(stringMethod, stringException, ex, false, Output.eLogInfoType.ERROR, new Output.clsLogLevel(Output.eLogInfoOutput.FILE_ONLY, Output.eLogInfoOutput.BOTH_FILE_AND_SCREEN, Output.eLogInfoOutput.BOTH_FILE_AND_SCREEN));
             }
 
             lsOut.Add(UTIL.PadLead("Reading") + stringFile);
