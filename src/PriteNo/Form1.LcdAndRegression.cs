@@ -271,9 +271,9 @@ namespace PriteNo
                     {
                         cLogger.Out($"{sCallerName}:  '{RegressionFlagFolder}{DefRegressionFlagFile}' Returned {DefVersions.Count} versions...", clsOut.eLogInfoType.MESSAGE);
 
-                        string[] FilesToExta;
+                        string[] saMatchingFiles;
 
-                        FilesToExta = new string[0];
+                        saMatchingFiles = new string[0];
 
                         // Each version is paired with itself and with every later version in the
                         // flag file. Each pair adds the lower file and then the upper file. With
@@ -288,20 +288,20 @@ namespace PriteNo
                                 string VersionLower = DefVersions[ctr2];
 
                                 DefFile = ProductName + "*" + VersionLower + "*.hex";
-                                FilesToExta = UTIL.GetStringArrayOfMatchingFiles(DefFile, DefDir, cLogger);
+                                saMatchingFiles = UTIL.GetStringArrayOfMatchingFiles(DefFile, DefDir, cLogger);
                                 // Only the first match per pattern is used. A missing file drops
                                 // one entry and shifts the pairing of everything after it.
-                                if (FilesToExta.Length > 0)
+                                if (saMatchingFiles.Length > 0)
                                 {
-                                    FileList.Add(FilesToExta[0]);
+                                    FileList.Add(saMatchingFiles[0]);
                                 }
 
 
                                 DefFile = ProductName + "*" + VersionUpper + "*.hex";
-                                FilesToExta = UTIL.GetStringArrayOfMatchingFiles(DefFile, DefDir, cLogger);
-                                if (FilesToExta.Length > 0)
+                                saMatchingFiles = UTIL.GetStringArrayOfMatchingFiles(DefFile, DefDir, cLogger);
+                                if (saMatchingFiles.Length > 0)
                                 {
-                                    FileList.Add(FilesToExta[0]);
+                                    FileList.Add(saMatchingFiles[0]);
                                 }
                             }
                         }
