@@ -93,7 +93,7 @@ namespace PriteNo
             string sFunction = System.Reflection.MethodBase.GetCurrentMethod().Name;
             bool bRetVal = false;
             List<string> lsOut = new List<string>();
-            bool boolMessageEspoused = false;
+            bool boolRetriedOnce = false;
             bool boolCopyBackupFile = false;
             do
             {
@@ -412,12 +412,12 @@ namespace PriteNo
                         if (!CopySettingsFileForSerialNumber(stringFile, "FT", stringLabel, cLogger, ref lsOut))
                         {
                             //Error is in the function above
-                            if (!boolMessageEspoused)
+                            if (!boolRetriedOnce)
                             {
-                                boolMessageEspoused = true;
+                                boolRetriedOnce = true;
                                 lsOut.Add("FAILURE: Unable to Export Pre-Update Device Settings for FT, retrying 1 time..");
                                 // continue jumps back to the do, so detection, every read and the
-                                // file write all repeat. boolMessageEspoused limits this to one
+                                // file write all repeat. boolRetriedOnce limits this to one
                                 // repeat.
                                 continue;
                             }
@@ -468,7 +468,7 @@ namespace PriteNo
             string sFunction = System.Reflection.MethodBase.GetCurrentMethod().Name;
             bool bRetVal = false;
             List<string> lsOut = new List<string>();
-            bool boolMessageEspoused = false;
+            bool boolRetriedOnce = false;
             bool boolCopyBackupFile = false;
             do
             {
@@ -818,9 +818,9 @@ namespace PriteNo
                         if (!CopySettingsFileForSerialNumber(stringFile, stringSerial_Code, stringLabel, cLogger, ref lsOut))
                         {
                             //Error is in the function above
-                            if (!boolMessageEspoused)
+                            if (!boolRetriedOnce)
                             {
-                                boolMessageEspoused = true;
+                                boolRetriedOnce = true;
                                 lsOut.Add("FAILURE: Unable to Export Pre-Update Device Settings by Serial Number, retrying 1 time ..");
                                 // The retry repeats the soft reset, Cal_On and every read, once
                                 // only.
