@@ -185,7 +185,7 @@ namespace PriteNo
                 // The names bOldFWVersion and bNewFWVersion both mean "older than 4.08", one for
                 // the original firmware and one for the updated firmware. This list and the one
                 // for the updated version must be kept identical.
-                switch (UTIL.GetFirmwireVersionNumberOnly(originalFWVersionLower, ref cLogger))
+                switch (UTIL.GetFirmwareVersionNumberOnly(originalFWVersionLower, ref cLogger))
                 {
                     case "03.04":
                     case "03.05":
@@ -232,7 +232,7 @@ namespace PriteNo
                         break;
                 }
 
-                switch (UTIL.GetFirmwireVersionNumberOnly(updatedFWVersionLower, ref cLogger))
+                switch (UTIL.GetFirmwareVersionNumberOnly(updatedFWVersionLower, ref cLogger))
                 {
                     case "03.04":
                     case "03.05":
